@@ -8,7 +8,7 @@ public class CarNames : MonoBehaviour {
 
 	public static List<string> carNames = new List<string>();
 	
-	private static Dictionary<string, string> carDictionary = new Dictionary<string, string>
+	public static Dictionary<string, string> carDictionary = new Dictionary<string, string>
 	{
 		{ "00", "CAR" },
 		{ "01", "TRACTOR" },
@@ -29,7 +29,7 @@ public class CarNames : MonoBehaviour {
 	};
 	
 	//names to file names dictionary
-	private static Dictionary<string, string> carSpriteNames = new Dictionary<string, string>
+	public static Dictionary<string, string> carSpriteNames = new Dictionary<string, string>
 	{
 		{ "UNKNOWN"  ,	"unknown_small"},
 		{ "CAR" 	,	"standard_small"},

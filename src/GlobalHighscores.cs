@@ -1,10 +1,11 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Facebook.Unity;
 
 public class GlobalHighscores : MonoBehaviour
 {
-	private string url = "http://highscores.example/app/Highscores/Highscores.php";
+	public string url = "http://highscores.example/app/Highscores/Highscores.php";
 	private string privateKey = "YOUR_PRIVATE_KEY";
 
 	public UIPanel globalScoresPanel;
@@ -157,7 +158,7 @@ public class GlobalHighscores : MonoBehaviour
 				{
 					// FBID
 					case 0:
-						if(valueStrings[j] == FB.UserId)
+						if(valueStrings[j] == (AccessToken.CurrentAccessToken?.UserId ?? string.Empty))
 						{
 							newScore.transform.Find("Sprite_BG").GetComponent<UISprite>().color = playerBGColour;
 						}
@@ -197,7 +198,7 @@ public class GlobalHighscores : MonoBehaviour
 		// Create a form object for sending high score data to the server
 		WWWForm form = new WWWForm();
 		form.AddField( "action", "get_rank" );
-		form.AddField( "facebookID", FB.UserId );
+		form.AddField( "facebookID", (AccessToken.CurrentAccessToken?.UserId ?? string.Empty) );
 
 		// Create a download object
 		WWW w = new WWW( url, form );
@@ -217,7 +218,7 @@ public class GlobalHighscores : MonoBehaviour
 	{
 		string[] valueStrings = rankResult.Split(new string[] { "</field>" }, System.StringSplitOptions.None);
 
-		StartCoroutine(GetProfilePic(userScoreBox.transform.Find("Texture_ProfilePic").GetComponent<UITexture>(), FB.UserId));
+		StartCoroutine(GetProfilePic(userScoreBox.transform.Find("Texture_ProfilePic").GetComponent<UITexture>(), (AccessToken.CurrentAccessToken?.UserId ?? string.Empty)));
 
 		for (int i = 0; i < valueStrings.Length; ++i )
 		{

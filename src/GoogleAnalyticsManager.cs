@@ -27,7 +27,7 @@ public class GoogleAnalyticsManager : MonoBehaviour {
 
 	//template for logging in events relating to gameplay that will feed into key metrics and make decisions down the line
 	//call from other scripts
-	public static void LogEvent (string action, string label, long value) {
+	public static void LogEvent (string action, string label, long value = 0) {
 		googleAnalytics.LogEvent ("Game_Event", action, label, value);
 	}
 

@@ -14,7 +14,6 @@ namespace Soomla.Store.Example
 		
 		
 		
-		public enum Purchasable {oneHundredCoins, fiveHundredCoins, oneThousandCoins, removeAds, hotRodCar, twoThousandFiveHundredCoins};
 		
 		// Virtual Currencies
 		public static VirtualCurrency 		COIN_CURRENCY					= new VirtualCurrency(
@@ -98,12 +97,13 @@ namespace Soomla.Store.Example
 		}	
 	}
 	
-	public class SoomlaManager : MonoBehaviour
+	public class MyUnityIAPManager : MonoBehaviour
 	{
+		public enum Purchasable {oneHundredCoins, fiveHundredCoins, oneThousandCoins, removeAds, hotRodCar, twoThousandFiveHundredCoins};
 		public static bool initialised = false;
 		public static bool paidToRemoveAds;
 
-		static MyStoreAssets.Purchasable itemToBuyAfterInit;
+		static Purchasable itemToBuyAfterInit;
 		
 		static bool buyAfterInit;
 		
@@ -118,6 +118,11 @@ namespace Soomla.Store.Example
 		static string twoThousandFiveHundredCoinsPrice;
 		
 		public static bool gotItemList;
+
+		public static bool IsInitialized()
+		{
+			return initialised;
+		}
 		
 		void Awake()
 		{
@@ -249,7 +254,7 @@ namespace Soomla.Store.Example
 
 							if(currentLevelLoaded == (int)Levels.MainMenu)
 							{
-								GameObject.Find("Scripts").GetComponent<GarageManager>().SoomlaPurchaseComplete(GarageManager.GetHotRodIndex());
+								GameObject.Find("Scripts").GetComponent<GarageManager>().CarIAPComplete(GarageManager.GetHotRodIndex());
 							}
 						}
 
@@ -407,38 +412,38 @@ namespace Soomla.Store.Example
 			Debug.Log("Unexpected store error code " + errorCode);
 		}
 		
-		public static void BuyItem(MyStoreAssets.Purchasable itemToBuy)
+		public static void BuyItem(Purchasable itemToBuy)
 		{
             string productID = "";
 
             switch (itemToBuy)
 			{
-                case MyStoreAssets.Purchasable.oneHundredCoins:
+                case Purchasable.oneHundredCoins:
                     {
                         productID = "coins_100_ID";
                         break;
                     }
-                case MyStoreAssets.Purchasable.fiveHundredCoins:
+                case Purchasable.fiveHundredCoins:
                     {
                         productID = "coins_500_ID";
                         break;
                     }
-                case MyStoreAssets.Purchasable.oneThousandCoins:
+                case Purchasable.oneThousandCoins:
                     {
                         productID = "coins_1000_ID";
                         break;
                     }
-                case MyStoreAssets.Purchasable.removeAds:
+                case Purchasable.removeAds:
                     {
                         productID = "no_ads_ID";
                         break;
                     }
-                case MyStoreAssets.Purchasable.hotRodCar:
+                case Purchasable.hotRodCar:
                     {
                         productID = "hot_rod_car_ID";
                         break;
                     }
-                case MyStoreAssets.Purchasable.twoThousandFiveHundredCoins:
+                case Purchasable.twoThousandFiveHundredCoins:
                     {
                         productID = "coins_2500_ID";
                         break;
@@ -457,7 +462,7 @@ namespace Soomla.Store.Example
 		}
 		
 		
-		public static void InitThenBuy(MyStoreAssets.Purchasable itemToBuy)
+		public static void InitThenBuy(Purchasable itemToBuy)
 		{
 			buyAfterInit = true;
 			itemToBuyAfterInit = itemToBuy;
@@ -469,38 +474,38 @@ namespace Soomla.Store.Example
 			buyAfterInit = false;
 		}
 
-		public static string GetPrice(MyStoreAssets.Purchasable itemType)
+		public static string GetPrice(Purchasable itemType)
 		{
 			string priceString = string.Empty;
 			
 			switch(itemType)
 			{
-				case MyStoreAssets.Purchasable.oneHundredCoins:
+				case Purchasable.oneHundredCoins:
 				{
 					priceString = oneHundredCoinsPrice;
 					break;
 				}
-				case MyStoreAssets.Purchasable.fiveHundredCoins:
+				case Purchasable.fiveHundredCoins:
 				{
 					priceString = fiveHundredCoinsPrice;
 					break;
 				}
-				case MyStoreAssets.Purchasable.oneThousandCoins:
+				case Purchasable.oneThousandCoins:
 				{
 					priceString = oneThousandCoinsPrice;
 					break;
 				}
-				case MyStoreAssets.Purchasable.removeAds:
+				case Purchasable.removeAds:
 				{
 					priceString = removeAdsPrice;
 					break;
 				}
-				case MyStoreAssets.Purchasable.hotRodCar:
+				case Purchasable.hotRodCar:
 				{
 					priceString = hotRodCarPrice;
 					break;
 				}
-				case MyStoreAssets.Purchasable.twoThousandFiveHundredCoins:
+				case Purchasable.twoThousandFiveHundredCoins:
 				{
 					priceString = twoThousandFiveHundredCoinsPrice;
 					break;
