@@ -1,0 +1,133 @@
+using System;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Example
+{
+	/// <summary>
+	/// Plays the host's part: starts the highscore stand-in server, registers the scenes, loads scene
+	/// 0 and runs frames, then carries out typed commands one line at a time.
+	/// </summary>
+	public sealed class Session : IDisposable
+	{
+		readonly HighscoreServer server = new HighscoreServer("YOUR_PRIVATE_KEY");
+
+		public Session()
+		{
+			server.Start();
+			Scenes.Register(server.Url);
+			EngineHost.Boot();
+			EngineHost.Frame();
+			EngineHost.Frame();
+			EngineHost.Broadcast("OnApplicationFocus", true);
+		}
+
+		public bool Quit { get { return EngineHost.quitRequested; } }
+
+		/// <summary>Carries out one command, runs a frame, and returns what it shows.</summary>
+		public string Run(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) return string.Empty;
+			string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+			string output = string.Empty;
+			switch (words[0])
+			{
+				case "send":
+					// The object's name may hold spaces: the shortest leading words that name an active object.
+					string[] parts = rest.Split(' ');
+					GameObject target = null;
+					int n = 0;
+					while (target == null && ++n < parts.Length) target = GameObject.Find(string.Join(" ", parts, 0, n));
+					if (target == null) return "no active object in \"" + rest + "\"";
+					target.SendMessage(parts[n], parts.Length > n + 1 ? string.Join(" ", parts, n + 1, parts.Length - n - 1) : null);
+					break;
+				case "wait":
+					EngineHost.Wait(Number(rest));
+					return string.Empty;
+				case "key":
+					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+					break;
+				case "tilt":
+					Input.acceleration = new Vector3(Number(rest), 0, 0);
+					break;
+				case "touch":
+					Input.SetTouch(Number(rest));
+					break;
+				case "load":
+					SceneManager.LoadScene(int.Parse(rest));
+					EngineHost.Frame();
+					break;
+				case "show":
+					output = Show(rest);
+					break;
+				case "pref":
+					output = Pref(rest);
+					break;
+				case "quit":
+					Application.Quit();
+					return string.Empty;
+				default:
+					return "unknown command " + words[0] + " (send, wait, key, tilt, touch, load, show, pref, quit)";
+			}
+			EngineHost.Frame();
+			return output;
+		}
+
+		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		/// <summary>An object by name, or by a path that starts at any object's name, inactive ones too.</summary>
+		public static GameObject FindAny(string path)
+		{
+			string[] parts = path.Split(new[] { '/' }, 2);
+			foreach (Transform root in EngineHost.Roots())
+			{
+				Transform t = root.name == parts[0] ? root : Search(root, parts[0]);
+				if (t != null && parts.Length > 1) t = t.Find(parts[1]);
+				if (t != null) return t.gameObject;
+			}
+			return null;
+		}
+
+		static Transform Search(Transform t, string name)
+		{
+			foreach (Transform child in t)
+			{
+				Transform found = child.name == name ? child : Search(child, name);
+				if (found != null) return found;
+			}
+			return null;
+		}
+
+		static string Show(string name)
+		{
+			GameObject go = FindAny(name);
+			if (go == null) return name + ": not found";
+			StringBuilder s = new StringBuilder(go.name + ": " + (go.activeInHierarchy ? "active" : "inactive"));
+			UILabel label = go.GetComponent<UILabel>();
+			if (label != null) s.Append(", text \"" + label.text + "\"");
+			UIWidget widget = go.GetComponent<UIWidget>();
+			if (widget != null) s.Append(", colour " + widget.color + ", alpha " + widget.alpha.ToString("F2", CultureInfo.InvariantCulture));
+			UIPanel panel = go.GetComponent<UIPanel>();
+			if (panel != null) s.Append(", alpha " + panel.alpha.ToString("F2", CultureInfo.InvariantCulture));
+			UISlider slider = go.GetComponent<UISlider>();
+			if (slider != null) s.Append(", value " + slider.value.ToString("F3", CultureInfo.InvariantCulture));
+			s.Append(", position " + go.transform.position + ", rotation " + go.transform.eulerAngles);
+			return s.ToString();
+		}
+
+		static string Pref(string key)
+		{
+			if (!PlayerPrefs.HasKey(key)) return key + " = (not set)";
+			string s = PlayerPrefs.GetString(key, null);
+			if (s != null) return key + " = \"" + s + "\"";
+			const int none = int.MinValue;
+			int i = PlayerPrefs.GetInt(key, none);
+			return key + " = " + (i != none ? i.ToString() : PlayerPrefs.GetFloat(key).ToString(CultureInfo.InvariantCulture));
+		}
+
+		public void Dispose() { server.Dispose(); }
+	}
+}
