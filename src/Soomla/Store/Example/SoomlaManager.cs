@@ -532,6 +532,7 @@ namespace Soomla.Store.Example
 					PlayerPrefs.SetInt("Car_Hot_Rod_Purchased", 1);
 					hotRodItem.Purchased();
 					hotRodItem.transform.Find("sprite_car").GetComponent<UISprite>().color = Color.white;
+					GameObject.Find("Scripts").GetComponent<GarageManager>().RefreshGarage();
 				}
 
 
