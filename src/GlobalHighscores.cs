@@ -60,7 +60,6 @@ public class GlobalHighscores : MonoBehaviour
 	private IEnumerator SendScoreToDB(string fbID, string userName, int score, string carID)
 	{
 		submittingScore = true;
-		string hash = Md5.Md5Sum(fbID + userName + score + carID + privateKey);
 
 		// Create a form object for sending high score data to the server
 		WWWForm form = new WWWForm();
@@ -72,6 +71,7 @@ public class GlobalHighscores : MonoBehaviour
 		string[] temp;
 		temp = userName.Split(separators);
 		string editedName = string.Join(string.Empty, temp);
+		string hash = Md5.Md5Sum(fbID + editedName + score + carID + privateKey);
 		
 		form.AddField( "name", editedName );
 		form.AddField( "score", score );
