@@ -130,13 +130,35 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 
+		/// <summary>The renderer that made this copy through its material property.</summary>
+		internal Renderer owner;
+
 		public Material(string name) { this.name = name; }
+
+		internal Material(Material source)
+		{
+			name = source.name;
+			color = source.color;
+			mainTexture = source.mainTexture;
+		}
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material = new Material("Default");
+		public Material sharedMaterial = new Material("Default");
+
+		/// <summary>This renderer's own copy of the shared material, made on first use, so changing
+		/// it changes no other renderer (copies made by Instantiate included).</summary>
+		public Material material
+		{
+			get
+			{
+				if (sharedMaterial.owner != this) sharedMaterial = new Material(sharedMaterial) { owner = this };
+				return sharedMaterial;
+			}
+			set { sharedMaterial = value; }
+		}
 	}
 
 	public struct Keyframe
