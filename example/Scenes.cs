@@ -453,7 +453,7 @@ namespace Example
 			wheel.radialGlowTween = kit.Obj<TweenScale>("radialGlowTween", scripts, false);
 			wheel.starParticlesPrefab = kit.Prefab("StarParticles");
 
-			// in-run bars: the car's slider bumps when it passes a friend
+			// in-run bars: the car's slider bumps when it passes a friend; the flag starts at the best, the bar's end
 			progress.carSprite = kit.Obj<UISprite>("carSprite", scripts);
 			TweenScale bump = kit.Add<TweenScale>(progress.carSprite.gameObject);
 			bump.from = Vector3.one;
@@ -461,6 +461,9 @@ namespace Example
 			bump.duration = 0.2f;
 			progress.slidersParentObj = kit.Obj("slidersParentObj", scripts);
 			kit.Add<UIWidget>(progress.slidersParentObj);
+			progress.carPosSlider = kit.Obj<UISlider>("carPosSlider", progress.slidersParentObj);
+			progress.flagPosSlider = kit.Obj<UISlider>("flagPosSlider", progress.slidersParentObj);
+			progress.flagPosSlider.value = 1f;
 			GameObject friendSlider = kit.Prefab("FriendSlider");
 			kit.Add<UISlider>(friendSlider);
 			GameObject bar = kit.Obj("Sprite_bar_progress_friend", friendSlider);
@@ -614,9 +617,13 @@ namespace Example
 			skid.startIsland = kit.Obj("StartIsland");
 			skid.carObject = car.transform;
 			skid.frontWheelsPos = kit.Obj("FrontWheels", car).transform;
+			skid.frontWheelsPos.localPosition = new Vector3(0.6f, -0.3f, 0);
 			skid.backWheelsPos = kit.Obj("BackWheels", car).transform;
+			skid.backWheelsPos.localPosition = new Vector3(-0.6f, -0.3f, 0);
 			skid.leftWheelPos = kit.Obj("LeftWheel", car).transform;
+			skid.leftWheelPos.localPosition = new Vector3(0, -0.3f, 0.4f);
 			skid.rightWheelPos = kit.Obj("RightWheel", car).transform;
+			skid.rightWheelPos.localPosition = new Vector3(0, -0.3f, -0.4f);
 			skid.skidmarkLeft = kit.Obj<ParticleSystem>("SkidmarkLeft", skid.gameObject, false).gameObject;
 			skid.skidmarkRight = kit.Obj<ParticleSystem>("SkidmarkRight", skid.gameObject, false).gameObject;
 		}
