@@ -375,6 +375,7 @@ namespace Example
 			bonus.musicSource = sounds.musicObj.GetComponent<AudioSource>();
 			bonus.fastMusic = new AudioClip { name = "FastMusic" };
 			bonus.bonusHelpScreenObj = kit.Obj("bonusHelpScreenObj", scripts, false);
+			kit.Add<UIPanel>(bonus.bonusHelpScreenObj);
 			FadeOut(kit.Add<TweenAlpha>(bonus.bonusHelpScreenObj));
 
 			// the power-ups screen: shield, boost, magnet, and the help screen the run starts from
