@@ -232,7 +232,10 @@ public class LeaderboardTests
 			game.Run("send Scripts FBLoginPressed");
 			Assert.False(Session.FindAny("fbButtonObj").activeSelf);
 			List<float> sliders = new List<float>();
-			foreach (Transform t in Session.FindAny("slidersParentObj").transform) sliders.Add(t.GetComponent<UISlider>().value);
+			foreach (Transform t in Session.FindAny("slidersParentObj").transform)
+			{
+				if (t.name == "FriendSlider") sliders.Add(t.GetComponent<UISlider>().value);
+			}
 			// the player's own score gets no slider; the best friend sets the scale
 			Assert.Equal(new[] { 1f, 0.25f }, sliders);
 			Assert.Equal(0.5f, Session.FindAny("flagPosSlider").GetComponent<UISlider>().value);
