@@ -248,7 +248,7 @@ namespace Example
 			kit.Add<UIWidget>(row);
 			ScoreRowChildren(kit, row);
 			kit.Share("friendScorePrefab", row);
-			GameObject userBox = kit.Obj("userScoreBox", scripts);
+			GameObject userBox = kit.Share("userScoreBox", kit.Obj("userScoreBox", scripts));
 			kit.Add<UIWidget>(userBox);
 			ScoreRowChildren(kit, userBox);
 
