@@ -111,13 +111,12 @@ public class UnityAdsManager : MonoBehaviour
                 break;
         }
 
-        // Passes true for finished, skipped and failed alike; the result goes only to the
-        // analytics label.
+        // Only a finished ad counts as a success; a skipped or failed one lets the caller try again.
         if (rewardVideo)
-        { GameObject.Find("Scripts").GetComponent<PrizeWheel>().AdFinished(true); }
+        { GameObject.Find("Scripts").GetComponent<PrizeWheel>().AdFinished(adResult == ShowResult.Finished); }
         else
         { 
-            GameObject.Find("Scripts").GetComponent<GameOver>().AdFinished(true);
+            GameObject.Find("Scripts").GetComponent<GameOver>().AdFinished(adResult == ShowResult.Finished);
 
             int adsSeen = PlayerPrefs.GetInt("AdsSeenCounter", 0);
             ++adsSeen;
