@@ -52,7 +52,7 @@ namespace Example
 			GameObject shop = ShopPanel(kit, panel, RemoveAdsButton.ButtonLocations.home);
 			kit.Obj("Panel_NoInternetPopUp", uiRoot, false);
 			kit.Share("shopPanelObj", shop);
-			kit.Share("garagePanelObj", kit.Obj("Panel_Garage", panel, false));
+			kit.Share("garagePanel", kit.Share("garagePanelObj", kit.Obj("Panel_Garage", panel, false)));
 
 			kit.Add<MainMenuManager>(scripts);
 			kit.Add<introScript>(scripts);

@@ -15,8 +15,9 @@ public static class Fresh
 	static readonly string[] own = { "Game", "Stubs", "Example", "Game.Tests" };
 	static bool inside;
 
-	/// <summary>True once the body has run in a fresh load; false inside it, where the body goes on.</summary>
-	public static bool Run(object test, [CallerMemberName] string method = null)
+	/// <summary>True once the body has run in a fresh load; false inside it, where the body goes on.
+	/// A theory passes its arguments on.</summary>
+	public static bool Run(object test, object[] args = null, [CallerMemberName] string method = null)
 	{
 		if (inside) return false;
 		Context context = new Context();
@@ -27,7 +28,7 @@ public static class Fresh
 			Type type = tests.GetType(test.GetType().FullName);
 			try
 			{
-				type.GetMethod(method).Invoke(Activator.CreateInstance(type), null);
+				type.GetMethod(method).Invoke(Activator.CreateInstance(type), args);
 			}
 			catch (TargetInvocationException e)
 			{
