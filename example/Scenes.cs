@@ -59,7 +59,7 @@ namespace Example
 			GarageManager garage = kit.Add<GarageManager>(scripts);
 			Upgrades upgrades = kit.Add<Upgrades>(scripts);
 			GarageImages images = kit.Add<GarageImages>(scripts);
-			kit.Add<SettingsMenu>(scripts);
+			Colours(kit.Add<SettingsMenu>(scripts));
 			kit.Add<ShopManager>(scripts);
 			kit.Add<AndroidQuit>(scripts);
 			Menus(kit, scripts);
@@ -152,6 +152,8 @@ namespace Example
 			hide.panel = kit.Obj<UIPanel>("Panel_Popup", panel);
 
 			kit.Fill();
+			// the tabs take presses again once the panel has slid in or out
+			upgrades.upgradesTween.onFinished.Add(new EventDelegate(upgrades, "enableTabColliders"));
 			kit.SetInactive("quitBoxObj", "restorePurchasesTickObj");
 			foreach (string alphaZero in new[] { "purchaseConfirmPanel", "notEnoughCoinsPanel", "unlockAllAchievementsPanel", "upgradesPanel", "paintContent", "speedContent", "boostContent", "strengthContent", "fbLogoutPopupPanel" })
 			{

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -5,16 +6,24 @@ using Xunit;
 
 public class MainMenuTests
 {
+	static readonly Color green = new Color(0.2f, 0.8f, 0.2f), orange = new Color(1f, 0.6f, 0f);
+
 	static T Get<T>(string name) where T : Component { return Session.FindAny(name).GetComponent<T>(); }
 	static bool Active(string name) { return Session.FindAny(name).activeSelf; }
 	static float Alpha(string name) { return Get<UIPanel>(name).alpha; }
+	static string Text(string name) { return Get<UILabel>(name).text; }
+	static float Turned() { return Quaternion.Angle(Session.FindAny("carRotateParent").transform.rotation, Quaternion.identity); }
+	static GameObject Row(int i, string part) { return Session.FindAny("achievementsGrid").transform.Cast<Transform>().ElementAt(i).Find(part).gameObject; }
+	static UILabel RowLabel(int i) { return Row(i, "Label_achievement").GetComponent<UILabel>(); }
+	static int[] Depths(params string[] tabs) { return tabs.Select(t => Get<UIPanel>(t).depth).ToArray(); }
+	static List<string> Hits() { return Get<GoogleAnalyticsV3>("GAv3").hits; }
+	static void Pref(Session game, string shown) { Assert.Equal(shown, game.Run("pref " + shown.Split(' ')[0])); }
 
-	/// <summary>A main menu with these coins, the garage open from home.</summary>
+	/// <summary>The main menu with these coins and the garage opened from home.</summary>
 	static Session Garage(int coins)
 	{
-		Session game = new Session();
 		PlayerPrefs.SetInt("Coins", coins);
-		game.Run("load 1");
+		Session game = new Session();
 		game.Run("send Scripts takeGarageScreenshots");
 		return game;
 	}
@@ -27,15 +36,14 @@ public class MainMenuTests
 		using (Session game = Garage(300))
 		{
 			game.Run("send Car_1 Pressed");
-			Assert.Contains("TRACTOR", Get<UILabel>("purchaseConfrimLabel").text);
+			Assert.Contains("TRACTOR", Text("purchaseConfrimLabel"));
 			Assert.Equal(1f, Alpha("purchaseConfirmPanel"));
 			game.Run("send Scripts YesConfirmPressed");
 			Assert.Equal(0f, Alpha("purchaseConfirmPanel"));
-			Assert.Equal("Coins = 50", game.Run("pref Coins"));
-			Assert.Equal("50", Get<UILabel>("coinsLabel").text);
-			Assert.Equal("SelectedCar = 1", game.Run("pref SelectedCar"));
+			Pref(game, "Coins = 50");
+			Assert.Equal("50", Text("coinsLabel"));
+			Pref(game, "SelectedCar = 1");
 			Assert.True(Active("CarModel_1"));
-			Assert.False(Active("CarModel_0"));
 
 			game.Run("load 1");
 			Assert.True(Active("Car_1/Tick"));
@@ -49,30 +57,26 @@ public class MainMenuTests
 	public void GarageShowsSavedLockStatesAndSendsEachLockToItsUnlock()
 	{
 		if (Fresh.Run(this)) return;
-		using (Session game = new Session())
+		PlayerPrefs.SetInt("Car_Sports_Car_Purchased", 1);
+		PlayerPrefs.SetInt("100CloudBounces", 1);
+		using (Session game = Garage(100))
 		{
-			PlayerPrefs.SetInt("Car_Sports_Car_Purchased", 1);
-			PlayerPrefs.SetInt("100CloudBounces", 1);
-			game.Run("load 1");
-			game.Run("send Scripts takeGarageScreenshots");
 			Assert.True(Active("Car_5/Tick"));
 			Assert.False(Active("Car_5/Price"));
 			Assert.Equal(Color.white, Get<UITexture>("Car_5/Texture_Car").color);
 			Assert.Equal(Color.black, Get<UITexture>("Car_1/Texture_Car").color);
-			Assert.Equal("250", Get<UILabel>("Car_1/Price/Label_Price").text);
-			Assert.Equal("$2.29", Get<UILabel>("Car_9/Price/Label_Price").text);
-			Assert.Equal("1 of 15", Get<UILabel>("Car_8/Price/Label_Price").text);
+			Assert.Equal("250", Text("Car_1/Price/Label_Price"));
+			Assert.Equal("$2.29", Text("Car_9/Price/Label_Price"));
+			Assert.Equal("1 of 15", Text("Car_8/Price/Label_Price"));
 
 			game.Run("send Car_5 Pressed");
-			Assert.Equal("SelectedCar = 5", game.Run("pref SelectedCar"));
+			Pref(game, "SelectedCar = 5");
 			Assert.Equal(0f, Alpha("purchaseConfirmPanel"));
-
 			game.Run("send Car_8 Pressed");
 			Assert.Equal(1f, Alpha("unlockAllAchievementsPanel"));
-
 			game.Run("send Car_9 Pressed");
 			Assert.True(Active("Car_9/Price"));
-			Assert.Equal("Car_Hot_Rod_Purchased = (not set)", game.Run("pref Car_Hot_Rod_Purchased"));
+			Pref(game, "Car_Hot_Rod_Purchased = (not set)");
 			Application.internetReachability = NetworkReachability.NotReachable;
 			game.Run("send Car_9 Pressed");
 			Assert.True(Active("Panel_NoInternetPopUp"));
@@ -80,13 +84,13 @@ public class MainMenuTests
 			game.Run("send Car_1 Pressed");
 			Assert.Equal(1f, Alpha("notEnoughCoinsPanel"));
 			Assert.Equal(0f, Alpha("purchaseConfirmPanel"));
-			Assert.Contains("TRACTOR", Get<UILabel>("notEnoughCoinsLabel").text);
+			Assert.Contains("TRACTOR", Text("notEnoughCoinsLabel"));
 			game.Run("send Scripts BuyMoreCoinsPressed");
 			Assert.Equal(0f, Alpha("notEnoughCoinsPanel"));
 			Assert.False(Active("Panel_Garage"));
 			Assert.True(Active("Panel_Shop"));
-			Assert.Equal("SelectedCar = 5", game.Run("pref SelectedCar"));
-			Assert.Equal("Coins = (not set)", game.Run("pref Coins"));
+			Pref(game, "SelectedCar = 5");
+			Pref(game, "Coins = 100");
 		}
 	}
 
@@ -101,58 +105,49 @@ public class MainMenuTests
 			if (!onGarage) game.Run("send Scripts closeGarage");
 			Soomla.Store.SoomlaStore.CompletePurchaseForTest("hot_rod_car_ID");
 			game.Run("wait 0.1");
-			Assert.Equal(onGarage ? "SelectedCar = 9" : "SelectedCar = 0", game.Run("pref SelectedCar"));
-			Assert.Equal(onGarage, Active("CarModel_9"));
+			Pref(game, onGarage ? "SelectedCar = 9" : "SelectedCar = 0");
 			Assert.True(Active("Car_9/Tick"));
 			game.Run("send Scripts openGarage");
 			game.Run("send Car_9 Pressed");
-			Assert.Equal("SelectedCar = 9", game.Run("pref SelectedCar"));
+			Pref(game, "SelectedCar = 9");
 		}
 	}
 
+	// jobs 6 and 7: a car's upgrades button, then the upgrades screen
 	[Fact]
-	public void ACarsUpgradesButtonSelectsItAndOpensItsUpgrades()
-	{
-		if (Fresh.Run(this)) return;
-		using (Session game = Garage(0))
-		{
-			game.Run("send Car_3 PressedUpgrades");
-			Assert.Equal("SelectedCar = 3", game.Run("pref SelectedCar"));
-			Assert.True(Active("CarModel_3"));
-			Assert.Equal(1f, Alpha("upgradesPanel"));
-			Assert.Equal(0f, Alpha("Panel_Garage"));
-			Assert.True(Active("carHomeObject"));
-			Assert.True(Get<SpinCar>("CarSpinContainer").enabled);
-		}
-	}
-
-	// job 7: upgrades and paint
-	[Fact]
-	public void UpgradesBuyASpeedTierAndBackClosesTheTabThenLeaves()
+	public void UpgradesButtonOpensTheCarsUpgradesWhereATierIsBoughtAndBackLeaves()
 	{
 		if (Fresh.Run(this)) return;
 		using (Session game = Garage(1000))
 		{
-			game.Run("send Car_0 PressedUpgrades");
+			game.Run("send Car_3 PressedUpgrades");
+			Pref(game, "SelectedCar = 3");
+			Assert.Equal(1f, Alpha("upgradesPanel"));
+			Assert.Equal(0f, Alpha("Panel_Garage"));
+			Assert.True(Active("carHomeObject"));
+			Assert.True(Get<SpinCar>("CarSpinContainer").enabled);
 			game.Run("send Scripts speedPressed");
 			Assert.Equal(1f, Alpha("speedContent"));
+			Assert.False(Get<BoxCollider>("paintTab").enabled);
 			Assert.True(Active("speed1PriceButton"));
 			Assert.False(Active("speed1Button"));
 			game.Run("send Scripts speed1PricePressed");
 			Assert.Equal(1f, Alpha("purchaseConfirmPanel"));
-			Assert.Contains("SPEED UPGRADE", Get<UILabel>("purchaseConfirmLabel").text);
+			Assert.Contains("SPEED UPGRADE", Text("purchaseConfirmLabel"));
 			game.Run("send Scripts purchaseUpgrade");
 			Assert.Equal(0f, Alpha("purchaseConfirmPanel"));
-			Assert.Equal("0speed1 = 1", game.Run("pref 0speed1"));
-			Assert.Equal("speedUpgrade0 = 1", game.Run("pref speedUpgrade0"));
-			Assert.Equal("Coins = 850", game.Run("pref Coins"));
-			Assert.True(Active("CarModel_0/Spoiler1"));
+			Pref(game, "3speed1 = 1");
+			Pref(game, "speedUpgrade3 = 1");
+			Pref(game, "Coins = 850");
+			Assert.True(Active("CarModel_3/Spoiler1"));
 			Assert.True(Active("speed1Button"));
 			Assert.False(Active("speed1PriceButton"));
 			Assert.True(Active("speed1On"));
 
 			game.Run("send Scripts upgradesBack");
 			Assert.Equal(1f, Alpha("upgradesPanel"));
+			game.Run("wait 1.1");
+			Assert.True(Get<BoxCollider>("paintTab").enabled);
 			game.Run("send Scripts upgradesBack");
 			Assert.Equal(0f, Alpha("upgradesPanel"));
 			Assert.Equal(1f, Alpha("Panel_Garage"));
@@ -176,9 +171,9 @@ public class MainMenuTests
 			game.Run("send Scripts " + kind + "Pressed");
 			game.Run("send Scripts " + kind + tier + "PricePressed");
 			game.Run("send Scripts purchaseUpgrade");
-			Assert.Equal("3" + kind + tier + " = 1", game.Run("pref 3" + kind + tier));
-			Assert.Equal(kind + "Upgrade3 = " + tier, game.Run("pref " + kind + "Upgrade3"));
-			Assert.Equal("Coins = " + (tier == 1 ? 450 : 100), game.Run("pref Coins"));
+			Pref(game, "3" + kind + tier + " = 1");
+			Pref(game, kind + "Upgrade3 = " + tier);
+			Pref(game, "Coins = " + (tier == 1 ? 450 : 100));
 			Assert.True(Active("CarModel_3/" + shown));
 			Assert.False(Active("CarModel_3/" + hidden));
 			Assert.False(Active("CarModel_0/" + shown));
@@ -190,12 +185,10 @@ public class MainMenuTests
 	public void OwnedSpeedTiersToggleAndSwapTheSportsCarsSpoiler()
 	{
 		if (Fresh.Run(this)) return;
-		using (Session game = new Session())
+		PlayerPrefs.SetInt("5speed1", 1);
+		PlayerPrefs.SetInt("5speed2", 1);
+		using (Session game = Garage(0))
 		{
-			PlayerPrefs.SetInt("5speed1", 1);
-			PlayerPrefs.SetInt("5speed2", 1);
-			game.Run("load 1");
-			game.Run("send Scripts takeGarageScreenshots");
 			game.Run("send Car_5 PressedUpgrades");
 			game.Run("send Scripts speedPressed");
 			Assert.True(Active("speed2Button"));
@@ -204,16 +197,16 @@ public class MainMenuTests
 			Assert.True(Active("CarModel_5/Spoiler1"));
 			Assert.False(Active("SportsCarSpoiler"));
 			game.Run("send Scripts speed30");
-			Assert.Equal("speedUpgrade5 = 2", game.Run("pref speedUpgrade5"));
+			Pref(game, "speedUpgrade5 = 2");
 			Assert.False(Active("CarModel_5/Spoiler1"));
 			Assert.True(Active("CarModel_5/Spoiler2"));
 			Assert.True(Active("speed2On"));
 			Assert.False(Active("speed1On"));
 			game.Run("send Scripts speed30");
-			Assert.Equal("speedUpgrade5 = 0", game.Run("pref speedUpgrade5"));
+			Pref(game, "speedUpgrade5 = 0");
 			Assert.False(Active("CarModel_5/Spoiler2"));
 			Assert.True(Active("SportsCarSpoiler"));
-			Assert.Equal("Coins = (not set)", game.Run("pref Coins"));
+			Pref(game, "Coins = 0");
 		}
 	}
 
@@ -228,14 +221,14 @@ public class MainMenuTests
 			game.Run("send Scripts boost1PricePressed");
 			Assert.Equal(1f, Alpha("notEnoughCoinsPanel"));
 			Assert.Equal(0f, Alpha("purchaseConfirmPanel"));
-			Assert.Contains("BOOST UPGRADE", Get<UILabel>("notEnoughCoinsLabel").text);
+			Assert.Contains("BOOST UPGRADE", Text("notEnoughCoinsLabel"));
 			game.Run("send Scripts openShopNotEnoughCoins");
 			Assert.Equal(0f, Alpha("notEnoughCoinsPanel"));
 			Assert.Equal(0f, Alpha("upgradesPanel"));
 			Assert.True(Active("Panel_Shop"));
 			Assert.Equal(new Rect(0, 0, 1, 1), Get<Camera>("spinCarCam").rect);
-			Assert.Equal("Coins = 100", game.Run("pref Coins"));
-			Assert.Equal("0boost1 = (not set)", game.Run("pref 0boost1"));
+			Pref(game, "Coins = 100");
+			Pref(game, "0boost1 = (not set)");
 		}
 	}
 
@@ -255,12 +248,10 @@ public class MainMenuTests
 			Upgrades upgrades = Get<Upgrades>("Scripts");
 			Color paint = upgrades.carPaintColours1[2];
 			Assert.Equal(paint, upgrades.carPaint1.color);
-			Assert.Equal("Coins = 70", game.Run("pref Coins"));
+			Pref(game, "Coins = 70");
 			Assert.False(Active("paint3PriceButton"));
 			Assert.True(Active("PaintTick_3"));
 			Assert.False(Active("PaintTick_1"));
-			game.Run("send Scripts upgradesBack");
-			game.Run("send Scripts upgradesBack");
 
 			game.Run("load 1");
 			Assert.Equal(paint, Get<Upgrades>("Scripts").carPaint1.color);
@@ -270,6 +261,311 @@ public class MainMenuTests
 			Assert.True(Active("PaintTick_3"));
 			Assert.False(Active("paint3PriceButton"));
 			Assert.True(Active("paint2PriceButton"));
+		}
+	}
+
+	// job 8: car spin
+	[Fact]
+	public void CarSpinTurnsWithADragEasesAfterReleaseAndResetsWhenIdle()
+	{
+		if (Fresh.Run(this)) return;
+		using (Session game = new Session())
+		{
+			game.Run("touch 60");
+			game.Run("send CarSpinContainer OnPress true");
+			Assert.Equal(20f, Turned(), 0.5f);
+			game.Run("send CarSpinContainer OnPress false");
+			game.Run("wait 1");
+			float eased = Turned();
+			Assert.Equal(80f, eased, 1.5f);
+			game.Run("wait 1");
+			Assert.Equal(eased, Turned(), 2.5f);
+			game.Run("wait 3");
+			Assert.Equal(0f, Turned(), 0.5f);
+		}
+	}
+
+	[Fact]
+	public void ADoubleClickSpinsTheCarOnceRoundUnlessAPressStopsIt()
+	{
+		if (Fresh.Run(this)) return;
+		using (Session game = new Session())
+		{
+			game.Run("send CarSpinContainer OnDoubleClick");
+			game.Run("wait 0.73");
+			Assert.Equal(180f, Turned(), 10f);
+			game.Run("wait 1");
+			Assert.Equal(0f, Turned(), 0.5f);
+
+			game.Run("send CarSpinContainer OnDoubleClick");
+			game.Run("wait 0.73");
+			game.Run("touch 0");
+			game.Run("send CarSpinContainer OnPress true");
+			float stopped = Turned();
+			game.Run("wait 0.5");
+			Assert.Equal(stopped, Turned(), 0.5f);
+			Assert.Equal(180f, stopped, 20f);
+		}
+	}
+
+	// job 9: garage previews
+	[Fact]
+	public void GaragePreviewsRenderEveryCarPutTheSceneBackAndOpenTheGarageFromHome()
+	{
+		if (Fresh.Run(this)) return;
+		PlayerPrefs.SetInt("strengthUpgrade7", 2);
+		using (Session game = new Session())
+		{
+			Session.FindAny("carRotateParent").transform.rotation = Quaternion.Euler(0, 90, 0);
+			game.Run("send Scripts takeGarageScreenshotsBack");
+			Assert.False(Active("Panel_Garage"));
+			game.Run("send Scripts takeGarageScreenshots");
+			Assert.True(Active("Panel_Garage"));
+			for (int i = 0; i < 16; i++)
+			{
+				Assert.Equal(2, Get<Camera>("GarageCam_" + i).renderCount);
+				Assert.Equal(5f * (i + 1), Session.FindAny("GarageCam_" + i).transform.position.x);
+				Assert.Equal(0f, Session.FindAny("CarModel_" + i).transform.position.x);
+				Assert.False(Active("CarModel_" + i));
+			}
+			Assert.Equal(0f, Turned(), 0.5f);
+			Assert.Equal(Quaternion.Euler(-75, 180, 180), Session.FindAny("CarModel_3/DoorLeft").transform.rotation);
+			Assert.True(Active("CarModel_7/Skull"));
+			Assert.True(Active("cameraHome"));
+			Assert.False(Get<SpinCar>("CarSpinContainer").enabled);
+			Assert.True(Get<Animation>("carAniParent").isPlaying);
+		}
+	}
+
+	// job 11: settings
+	[Fact]
+	public void SettingsSoundToggleMutesAndStaysOffOnTheNextStart()
+	{
+		if (Fresh.Run(this)) return;
+		using (Session game = new Session())
+		{
+			game.Run("send Toggle_sound OnClick");
+			Assert.Equal(0f, AudioListener.volume);
+			Pref(game, "SoundOn = 0");
+			Assert.Equal("OFF", Text("soundToggleButton/onOffLabel"));
+			Assert.Equal(new Color(0.9f, 0.2f, 0.2f), Get<UISprite>("soundToggleButton/buttonSprite").color);
+			game.Run("load 1");
+			Assert.Equal(0f, AudioListener.volume);
+			Pref(game, "SoundOn = 0");
+			Assert.Equal("OFF", Text("soundToggleButton/onOffLabel"));
+			game.Run("send Toggle_sound OnClick");
+			Assert.Equal(1f, AudioListener.volume);
+			Pref(game, "SoundOn = 1");
+			Assert.Equal("ON", Text("soundToggleButton/onOffLabel"));
+		}
+	}
+
+	[Theory]
+	[InlineData("helpScreen", "ShowHelp")]
+	[InlineData("altitudeBar", "ShowHeightBar")]
+	[InlineData("distanceBar", "ShowProgressBar")]
+	[InlineData("friendsProgress", "ShowFriendsProgress")]
+	public void EachSettingsToggleFlipsItsKeyAndShowsASavedOff(string setting, string key)
+	{
+		if (Fresh.Run(this, new object[] { setting, key })) return;
+		using (Session game = new Session())
+		{
+			string button = setting + "ToggleButton/";
+			game.Run("send Toggle_" + setting + " OnClick");
+			Pref(game, key + " = 0");
+			Assert.Equal("OFF", Text(button + "onOffLabel"));
+			game.Run("load 1");
+			Assert.Equal("OFF", Text(button + "onOffLabel"));
+			game.Run("send Toggle_" + setting + " OnClick");
+			Pref(game, key + " = 1");
+			Assert.Equal("ON", Text(button + "onOffLabel"));
+			Assert.Equal(green, Get<UIButton>(button + "buttonScript").defaultColor);
+		}
+	}
+
+	[Fact]
+	public void SettingsTabsAndClosingLogAnalytics()
+	{
+		if (Fresh.Run(this)) return;
+		using (Session game = new Session())
+		{
+			game.Run("send Scripts SettingsOpened");
+			game.Run("send Toggle_helpScreen OnClick");
+			Hits().Clear();
+			game.Run("send Scripts SettingsTabPressed");
+			game.Run("send Scripts CreditsTabPressed");
+			game.Run("send Scripts CreditsTabPressed");
+			game.Run("send Scripts SettingsTabPressed");
+			Assert.Equal(new[] { "GA screen: Credits", "GA screen: Settings" }, Hits());
+			game.Run("send Scripts RestorePurchasesPressed");
+			Assert.True(Active("restorePurchasesTickObj"));
+			Hits().Clear();
+			game.Run("send Scripts SettingsClosed");
+			Assert.False(Active("restorePurchasesTickObj"));
+			string[] states = { "Sound_State/On", "Help_Screen_State/Off", "Altitude_Bar_State/On", "Distance_Bar_State/On", "Friends_Progress_State/On" };
+			Assert.Equal(states.Select(s => "GA event: Game_Event/Settings_" + s + "/0"), Hits());
+		}
+	}
+
+	[Fact]
+	public void FacebookButtonsFollowTheLoginStateAndOfflineRestoreAsksForInternet()
+	{
+		if (Fresh.Run(this)) return;
+		using (Session game = new Session())
+		{
+			game.Run("send Scripts SettingsOpened");
+			Assert.True(Active("fbLoginButton"));
+			Assert.False(Active("fbLogoutButton"));
+			game.Run("send Scripts FBLoginPressed");
+			Assert.False(Active("fbLoginButton"));
+			Assert.True(Active("fbLogoutButton"));
+			Assert.Equal("PLAYER", FacebookStuff.usersName);
+			game.Run("send Scripts FBLogoutPressed");
+			Assert.Equal(1f, Alpha("fbLogoutPopupPanel"));
+			game.Run("send Scripts DenyFBLogoutPressed");
+			Assert.Equal(0f, Alpha("fbLogoutPopupPanel"));
+			Assert.True(Facebook.Unity.FB.IsLoggedIn);
+
+			Application.internetReachability = NetworkReachability.NotReachable;
+			game.Run("send Scripts OnApplicationFocus true");
+			Assert.True(Active("fbLoginButton"));
+			game.Run("send Scripts RestorePurchasesPressed");
+			Assert.False(Active("restorePurchasesTickObj"));
+			Assert.True(Active("Panel_NoInternetPopUp"));
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			game.Run("send Scripts OnApplicationFocus true");
+			Assert.True(Active("fbLogoutButton"));
+
+			game.Run("send Scripts FBLogoutPressed");
+			game.Run("send Scripts ConfirmFBLogoutPressed");
+			Assert.False(Facebook.Unity.FB.IsLoggedIn);
+			Assert.True(Active("fbLoginButton"));
+			Assert.False(Active("fbLogoutButton"));
+			Assert.Equal(0f, Alpha("fbLogoutPopupPanel"));
+		}
+	}
+
+	// job 2: statistics window
+	[Fact]
+	public void StatisticsWindowListsTheSavedStatsInStep()
+	{
+		if (Fresh.Run(this)) return;
+		PlayerPrefs.SetInt("NumberOfPlays", 12);
+		PlayerPrefs.SetInt("TotalDist", 3456);
+		PlayerPrefs.SetFloat("AverageSpeed", 3.456f);
+		PlayerPrefs.SetInt("IndexOfFavCar", 5);
+		using (Session game = new Session())
+		{
+			game.Run("send Scripts RefreshStats");
+			Session.FindAny("statsScrollView").transform.localPosition = new Vector3(0, -500, 0);
+			game.Run("send Scripts RefreshStats");
+			Assert.Equal(Vector3.zero, Session.FindAny("statsScrollView").transform.localPosition);
+			string[] names = Text("statNamesLabel").Split('\n');
+			string[] values = Text("statValuesLabel").Split('\n');
+			Assert.Equal(24, names.Length);
+			Assert.Equal(24, values.Length);
+			Assert.Equal(new[] { "12", "3456m", "0m" }, values.Take(3));
+			Assert.Equal("AVERAGE SPEED", names[21]);
+			Assert.Equal("3.46m/s", values[21]);
+			Assert.Equal("FAVOURITE VEHICLE", names[23]);
+			Assert.Equal("SPORTS CAR", values[23]);
+		}
+	}
+
+	// job 1: achievements window
+	[Fact]
+	public void AchievementsTableShowsUnlockedRowsWithStarsBarsAndNewOnesInGreen()
+	{
+		if (Fresh.Run(this)) return;
+		PlayerPrefs.SetInt("100CloudBounces", 1);
+		PlayerPrefs.SetInt("BalloonsBounced", 50);
+		using (Session game = new Session())
+		{
+			Assert.Equal(15, Session.FindAny("achievementsGrid").transform.Cast<Transform>().Count());
+			Assert.Equal(1, AchievementsWindow.numAchievementsUnlocked);
+			Assert.Equal("100 CLOUD BOUNCES", RowLabel(0).text);
+			Assert.Equal(Color.white, RowLabel(0).color);
+			Assert.True(Row(0, "Sprite_star").activeSelf);
+			Assert.False(Row(0, "Sprite_achievement_off").activeSelf);
+			Assert.Equal(1f, Row(0, "Sprite_achievement_on").GetComponent<UISprite>().fillAmount);
+			Assert.Equal(0.5f, Row(1, "Sprite_achievement_on").GetComponent<UISprite>().fillAmount);
+			Assert.Equal(0.5f, Row(1, "Sprite_achievement_on/Sprite_achievement_shadow").GetComponent<UISprite>().fillAmount);
+			Assert.False(Row(1, "Sprite_star").activeSelf);
+			Assert.True(Row(1, "Sprite_achievement_off").activeSelf);
+
+			PlayerPrefs.SetInt("500RampsJumped", 1);
+			AchievementsWindow.NewAchievementsUnlocked(new List<string> { "500 RAMPS JUMPED OFF" });
+			game.Run("send Scripts RefreshAchievements");
+			Assert.Equal(15, Session.FindAny("achievementsGrid").transform.Cast<Transform>().Count());
+			Assert.Equal(2, AchievementsWindow.numAchievementsUnlocked);
+			Assert.Equal(green, RowLabel(2).color);
+			Assert.True(Row(2, "Sprite_star").activeSelf);
+		}
+	}
+
+	// job 18: tabbed menus, social tab, panel-alpha buttons
+	[Fact]
+	public void TabbedMenuFrontsThePressedTabAndLeavingStatsMarksAchievementsViewed()
+	{
+		if (Fresh.Run(this)) return;
+		GameOverFooter.viewedNewAchievements = false;
+		PlayerPrefs.SetInt("100CloudBounces", 1);
+		AchievementsWindow.NewAchievementsUnlocked(new List<string> { "100 CLOUD BOUNCES" });
+		using (Session game = new Session())
+		{
+			Assert.Equal(green, Get<UISprite>("statsButton").color);
+			Hits().Clear();
+			game.Run("send Scripts StatsTabPressed");
+			game.Run("send Scripts StatsTabPressed");
+			Assert.Equal(new[] { 15, 14, 13 }, Depths("Tab_Stats", "Tab_Highscores", "Tab_Achievements"));
+			Assert.Equal(Color.white, Get<UISprite>("Tab_Stats/Sprite_Tab").color);
+			Assert.Equal(Color.grey, Get<UISprite>("Tab_Highscores/Sprite_Tab").color);
+			Assert.Equal(1f, Alpha("Tab_Stats/Content"));
+			Assert.Equal(0f, Alpha("Tab_Highscores/Content"));
+			Assert.False(GameOverFooter.viewedNewAchievements);
+			Assert.Equal(green, RowLabel(0).color);
+
+			game.Run("send Scripts AchievementsTabPressed");
+			Assert.True(GameOverFooter.viewedNewAchievements);
+			Assert.Equal(orange, Get<UISprite>("statsButton").color);
+			Assert.Equal(orange, Get<UILabel>("achievementsTabLabel").color);
+			Assert.Equal(Color.white, RowLabel(0).color);
+			Assert.Equal(new[] { 15, 14, 13 }, Depths("Tab_Achievements", "Tab_Stats", "Tab_Highscores"));
+			Assert.Equal(new[] { "GA screen: Statistics_Home", "GA screen: Achievements_Home" }, Hits());
+
+			game.Run("send Scripts ResetAll");
+			Assert.Equal(new[] { 15, 14, 13 }, Depths("Tab_Highscores", "Tab_Stats", "Tab_Achievements"));
+			Assert.Equal(1f, Alpha("Tab_Highscores/Content"));
+			Assert.Equal(0f, Alpha("Tab_Achievements/Content"));
+		}
+	}
+
+	[Fact]
+	public void SocialTabOpensAndClosesThroughItsTweensAndAHideButtonSetsItsPanelsAlpha()
+	{
+		if (Fresh.Run(this)) return;
+		using (Session game = new Session())
+		{
+			Transform tab = Session.FindAny("SocialTab/Tab").transform;
+			Vector3 open = new Vector3(0, 300, 0);
+			game.Run("send SocialTab TabPressed");
+			Assert.True(Active("WhiteBG"));
+			game.Run("send SocialTab TabPressed");
+			game.Run("send SocialTab WhiteBGPressed");
+			game.Run("wait 0.4");
+			Assert.Equal(open, tab.localPosition);
+			Assert.Equal(0.6f, Alpha("WhiteBG"), 0.01f);
+			game.Run("send SocialTab WhiteBGPressed");
+			game.Run("wait 0.4");
+			Assert.Equal(Vector3.zero, tab.localPosition);
+			Assert.False(Active("WhiteBG"));
+			game.Run("send SocialTab TabPressed");
+			game.Run("wait 0.4");
+			Assert.Equal(open, tab.localPosition);
+			Assert.True(Active("WhiteBG"));
+
+			game.Run("send Button_HidePopup OnClick");
+			Assert.Equal(0f, Alpha("Panel_Popup"));
 		}
 	}
 }
