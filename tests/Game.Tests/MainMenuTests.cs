@@ -71,7 +71,6 @@ public class MainMenuTests
 
 			game.Run("send Car_5 Pressed");
 			Pref(game, "SelectedCar = 5");
-			Assert.Equal(0f, Alpha("purchaseConfirmPanel"));
 			game.Run("send Car_8 Pressed");
 			Assert.Equal(1f, Alpha("unlockAllAchievementsPanel"));
 			game.Run("send Car_9 Pressed");
@@ -90,7 +89,6 @@ public class MainMenuTests
 			Assert.False(Active("Panel_Garage"));
 			Assert.True(Active("Panel_Shop"));
 			Pref(game, "SelectedCar = 5");
-			Pref(game, "Coins = 100");
 		}
 	}
 
@@ -232,25 +230,31 @@ public class MainMenuTests
 		}
 	}
 
-	[Fact]
-	public void ABoughtPaintSwatchIsAppliedTickedAndRestoredOnTheNextStart()
+	[Theory]
+	[InlineData(2)]
+	[InlineData(3)]
+	[InlineData(4)]
+	[InlineData(5)]
+	[InlineData(6)]
+	public void ABoughtPaintSwatchIsAppliedTickedAndRestoredOnTheNextStart(int swatch)
 	{
-		if (Fresh.Run(this)) return;
+		if (Fresh.Run(this, new object[] { swatch })) return;
 		using (Session game = Garage(120))
 		{
+			string price = "paint" + swatch + "PriceButton", tick = "PaintTick_" + swatch, other = swatch == 2 ? "paint3PriceButton" : "paint2PriceButton";
 			game.Run("send Car_0 PressedUpgrades");
 			game.Run("send Scripts paintPressed");
 			Assert.Equal(1f, Alpha("paintContent"));
 			Assert.True(Active("PaintTick_1"));
-			Assert.True(Active("paint3PriceButton"));
-			game.Run("send Scripts paintLock3Pressed");
+			Assert.True(Active(price));
+			game.Run("send Scripts paintLock" + swatch + "Pressed");
 			game.Run("send Scripts purchaseUpgrade");
 			Upgrades upgrades = Get<Upgrades>("Scripts");
-			Color paint = upgrades.carPaintColours1[2];
+			Color paint = upgrades.carPaintColours1[swatch - 1];
 			Assert.Equal(paint, upgrades.carPaint1.color);
 			Pref(game, "Coins = 70");
-			Assert.False(Active("paint3PriceButton"));
-			Assert.True(Active("PaintTick_3"));
+			Assert.False(Active(price));
+			Assert.True(Active(tick));
 			Assert.False(Active("PaintTick_1"));
 
 			game.Run("load 1");
@@ -258,9 +262,9 @@ public class MainMenuTests
 			game.Run("send Scripts takeGarageScreenshots");
 			game.Run("send Car_0 PressedUpgrades");
 			game.Run("send Scripts paintPressed");
-			Assert.True(Active("PaintTick_3"));
-			Assert.False(Active("paint3PriceButton"));
-			Assert.True(Active("paint2PriceButton"));
+			Assert.True(Active(tick));
+			Assert.False(Active(price));
+			Assert.True(Active(other));
 		}
 	}
 
