@@ -52,14 +52,14 @@ namespace Example
 			GameObject shop = ShopPanel(kit, panel, RemoveAdsButton.ButtonLocations.home);
 			kit.Obj("Panel_NoInternetPopUp", uiRoot, false);
 			kit.Share("shopPanelObj", shop);
-			kit.Share("garagePanelObj", kit.Obj("Panel_Garage", panel, false));
+			kit.Share("garagePanel", kit.Share("garagePanelObj", kit.Obj("Panel_Garage", panel, false)));
 
 			kit.Add<MainMenuManager>(scripts);
 			kit.Add<introScript>(scripts);
 			GarageManager garage = kit.Add<GarageManager>(scripts);
 			Upgrades upgrades = kit.Add<Upgrades>(scripts);
 			GarageImages images = kit.Add<GarageImages>(scripts);
-			kit.Add<SettingsMenu>(scripts);
+			Colours(kit.Add<SettingsMenu>(scripts));
 			kit.Add<ShopManager>(scripts);
 			kit.Add<AndroidQuit>(scripts);
 			Menus(kit, scripts);
@@ -152,6 +152,8 @@ namespace Example
 			hide.panel = kit.Obj<UIPanel>("Panel_Popup", panel);
 
 			kit.Fill();
+			// the tabs take presses again once the panel has slid in or out
+			upgrades.upgradesTween.onFinished.Add(new EventDelegate(upgrades, "enableTabColliders"));
 			kit.SetInactive("quitBoxObj", "restorePurchasesTickObj");
 			foreach (string alphaZero in new[] { "purchaseConfirmPanel", "notEnoughCoinsPanel", "unlockAllAchievementsPanel", "upgradesPanel", "paintContent", "speedContent", "boostContent", "strengthContent", "fbLogoutPopupPanel" })
 			{
