@@ -3,6 +3,7 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Look;
 
 public class BonusLevelTests
 {
@@ -26,7 +27,6 @@ public class BonusLevelTests
 
 	static GameObject Bird { get { return Session.FindAny("Bird_Bonus"); } }
 
-	static T Get<T>(string name) where T : Component { return Session.FindAny(name).GetComponent<T>(); }
 
 	/// <summary>Taps whenever the bird sinks below the height, for the given seconds, until the condition holds.</summary>
 	static void Fly(Session game, float seconds, float height = 6f, System.Func<bool> until = null)

@@ -4,28 +4,15 @@ using Example;
 using Facebook.Unity;
 using UnityEngine;
 using Xunit;
+using static Look;
 
 public class InRunTests
 {
-	static T Get<T>(string name) where T : Component { return Session.FindAny(name).GetComponent<T>(); }
-
 	static float Value(string name) { return Get<UISlider>(name).value; }
 
 	static int Plays(string sound) { return Get<AudioSource>("Sounds/" + sound).playCount; }
 
 	static List<GameObject> Spawned(string name) { return EngineHost.Roots().Where(t => t.name == name).Select(t => t.gameObject).ToList(); }
-
-	/// <summary>A friend posts a score to the Facebook stand-in; the next login is the player again.</summary>
-	static void FriendPosts(string id, int score)
-	{
-		LocalUser.Id = id;
-		LocalUser.Name = "FRIEND " + id;
-		FB.LogInWithReadPermissions(null, null);
-		FB.API("/me/scores", HttpMethod.POST, null, new Dictionary<string, string> { { "score", score.ToString() } });
-		FB.LogOut();
-		LocalUser.Id = "1001";
-		LocalUser.Name = "PLAYER";
-	}
 
 	static void StartRun(Session game)
 	{
@@ -39,7 +26,7 @@ public class InRunTests
 		if (Fresh.Run(this)) return;
 		using (Session game = new Session())
 		{
-			FriendPosts("2", 50);
+			FacebookScore("2", "FRIEND", 50);
 			PlayerPrefs.SetInt("Highscore", 100);
 			game.Run("load 2");
 			Assert.True(Session.FindAny("fbButtonObj").activeSelf);
@@ -76,8 +63,8 @@ public class InRunTests
 		if (Fresh.Run(this)) return;
 		using (Session game = new Session())
 		{
-			FriendPosts("2", 150);
-			FriendPosts("1001", 100);   // the player's own score is left out
+			FacebookScore("2", "FRIEND", 150);
+			FacebookScore("1001", "PLAYER", 100);   // the player's own score is left out
 			PlayerPrefs.SetInt("Highscore", 100);
 			game.Run("send Scripts FBLoginPressed");   // from the main menu's settings
 			game.Run("load 2");

@@ -5,6 +5,7 @@ using Example;
 using Facebook.Unity;
 using UnityEngine;
 using Xunit;
+using static Look;
 
 public class LeaderboardTests
 {
@@ -31,19 +32,6 @@ public class LeaderboardTests
 	static string Text(Transform t, string child) { return t.Find(child).GetComponent<UILabel>().text; }
 
 	static HighscoresManager Highscores() { return Session.FindAny("Scripts").GetComponent<HighscoresManager>(); }
-
-	/// <summary>Another player posts a Facebook score from their own login.</summary>
-	static void FacebookScore(string id, string name, int score)
-	{
-		string playerId = LocalUser.Id, playerName = LocalUser.Name;
-		LocalUser.Id = id;
-		LocalUser.Name = name;
-		FB.LogInWithReadPermissions(null, null);
-		FB.API("/me/scores", HttpMethod.POST, null, new Dictionary<string, string> { { "score", score.ToString() } });
-		FB.LogOut();
-		LocalUser.Id = playerId;
-		LocalUser.Name = playerName;
-	}
 
 	/// <summary>Three rivals on both boards, the player (best 40 in the taxi) logged in from the settings, the highscores tab opened.</summary>
 	static void OpenScoresWithRivals(Session game)

@@ -3,20 +3,18 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Look;
 
 public class MainMenuTests
 {
 	static readonly Color green = new Color(0.2f, 0.8f, 0.2f), orange = new Color(1f, 0.6f, 0f);
 
-	static T Get<T>(string name) where T : Component { return Session.FindAny(name).GetComponent<T>(); }
 	static bool Active(string name) { return Session.FindAny(name).activeSelf; }
 	static float Alpha(string name) { return Get<UIPanel>(name).alpha; }
-	static string Text(string name) { return Get<UILabel>(name).text; }
 	static float Turned() { return Quaternion.Angle(Session.FindAny("carRotateParent").transform.rotation, Quaternion.identity); }
 	static GameObject Row(int i, string part) { return Session.FindAny("achievementsGrid").transform.Cast<Transform>().ElementAt(i).Find(part).gameObject; }
 	static UILabel RowLabel(int i) { return Row(i, "Label_achievement").GetComponent<UILabel>(); }
 	static int[] Depths(params string[] tabs) { return tabs.Select(t => Get<UIPanel>(t).depth).ToArray(); }
-	static List<string> Hits() { return Get<GoogleAnalyticsV3>("GAv3").hits; }
 	static void Pref(Session game, string shown) { Assert.Equal(shown, game.Run("pref " + shown.Split(' ')[0])); }
 
 	/// <summary>The main menu with these coins and the garage opened from home.</summary>

@@ -5,13 +5,12 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Look;
 
 /// <summary>A run from the power-ups screen after `load 2` to its end: game over screen, stats and
 /// achievements, prize wheel, back key, sounds and analytics.</summary>
 public class RunTests
 {
-	static T Get<T>(string name) where T : Component { return Session.FindAny(name).GetComponent<T>(); }
-	static string Text(string name) { return Get<UILabel>(name).text; }
 	static bool Active(string name) { return Session.FindAny(name).activeInHierarchy; }
 
 	/// <summary>Plays from the power-ups screen (help screen off) for some seconds, then the car

@@ -4,12 +4,11 @@ using Soomla.Store;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
+using static Look;
 
 public class StoreTests
 {
-	static string Label(string path) { return Session.FindAny(path).GetComponent<UILabel>().text; }
 	static bool Active(string path) { return Session.FindAny(path).activeSelf; }
-	static List<string> Hits() { return GameObject.Find("GAv3").GetComponent<GoogleAnalyticsV3>().hits; }
 
 	// job 13: the market's prices fill the shop in both scenes, and the owned items show as owned
 	[Fact]
@@ -18,15 +17,15 @@ public class StoreTests
 		if (Fresh.Run(this)) return;
 		using (Session game = new Session())
 		{
-			Assert.Equal("$1.49", Label("Coins_500_Item/Label_Price"));
-			Assert.Equal("$2.29", Label("Hot_Rod_Item/Label_Price"));
-			Assert.Equal("$3.99", Label("Coins_2500_Item/Label_Price"));
+			Assert.Equal("$1.49", Text("Coins_500_Item/Label_Price"));
+			Assert.Equal("$2.29", Text("Hot_Rod_Item/Label_Price"));
+			Assert.Equal("$3.99", Text("Coins_2500_Item/Label_Price"));
 			Assert.False(Active("Hot_Rod_Item/Sprite_Tick"));
 
 			PlayerPrefs.SetInt("Car_Hot_Rod_Purchased", 1);
 			game.Run("load 2");
-			Assert.Equal("$1.49", Label("UI Root/Panel_Shop/Panel_ShopScrollView/Remove_Ads_Item/Label_Price"));
-			Assert.Equal("$2.29", Label("Coins_1000_Item/Label_Price"));
+			Assert.Equal("$1.49", Text("UI Root/Panel_Shop/Panel_ShopScrollView/Remove_Ads_Item/Label_Price"));
+			Assert.Equal("$2.29", Text("Coins_1000_Item/Label_Price"));
 			Assert.True(Active("Hot_Rod_Item/Sprite_Tick"));
 			Assert.False(Active("Hot_Rod_Item/Label_Price"));
 			Assert.Equal(Color.white, Session.FindAny("Hot_Rod_Item/sprite_car").GetComponent<UISprite>().color);
