@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Starts and ends a run. A normal run's stats are saved before the game over screen shows.
+/// Starts and ends a run. A normal run's best is saved before its stats and achievements, before the game over screen shows.
 /// </summary>
 public class GameManager : MonoBehaviour
 {
@@ -44,9 +44,9 @@ public class GameManager : MonoBehaviour
 		if(!BonusLevel.playingBonusLevel)
 		{
 			GetComponent<BonusTokens>().SaveTokens();
-			StatsManager.SaveStats();
 			GetComponent<PrizeWheel>().AddDistance(Mathf.CeilToInt(LevelManager.distTravelled));
 			GetComponent<GameOver>().StartGameOver();
+			StatsManager.SaveStats();
 		}
 		else
 		{

@@ -259,6 +259,7 @@ public class RunTests
 			game.Run("wait 1.3");
 			Assert.Equal(shown, Text("endDistanceLabel"));
 			Assert.Equal(shown, PlayerPrefs.GetInt("Highscore") + "m");
+			Assert.Equal(travelled > 1000, Achievements.nonVals[Achievements.NonValAchievements.highscoreOf1000].IsUnlocked());
 		}
 	}
 
