@@ -25,6 +25,12 @@ public class introScript : MonoBehaviour
 	{
 		garagePanelObj.SetActive(false);
 		onGarageScreen = false;
+
+		// The garage previews hid every car and stopped the spin; home shows the selected car again.
+		GarageManager garage = GetComponent<GarageManager>();
+		garage.selectableCars[PlayerPrefs.GetInt("SelectedCar", 0)].carMenuModel.SetActive(true);
+		garage.carHomeObject.SetActive(true);
+		garage.spinCarScript.enabled = true;
 	}
 
 	public void OpenShop()

@@ -87,6 +87,12 @@ public class MainMenuTests
 			Assert.False(Active("Panel_Garage"));
 			Assert.True(Active("Panel_Shop"));
 			Pref(game, "SelectedCar = 5");
+			Assert.True(Active("CarModel_5"));
+			game.Run("touch 0");
+			game.Run("send CarSpinContainer OnPress true");
+			game.Run("touch 30");
+			game.Run("send CarSpinContainer OnPress false");
+			Assert.True(Turned() > 0);
 		}
 	}
 
