@@ -12,7 +12,7 @@ namespace Example
 		{
 			using (Session session = new Session())
 			{
-				Console.WriteLine("Ready. Commands: send OBJECT METHOD [ARG], wait SECONDS, key KEY, tilt X, touch DX, load SCENE, show OBJECT, pref KEY, quit");
+				Console.WriteLine("Ready. Commands: send OBJECT|CLASS [SCRIPT.]METHOD [VALUE ...], wait SECONDS, key KEY, tilt X, touch DX, load SCENE, show OBJECT, pref KEY, fbuser ID NAME, quit");
 				string line;
 				while (!session.Quit && (line = Console.ReadLine()) != null)
 				{

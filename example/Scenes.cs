@@ -159,6 +159,14 @@ namespace Example
 			{
 				kit.Shared(alphaZero, scripts).GetComponent<UIPanel>().alpha = 0f;
 			}
+			// the settings toggles start on: ON and green
+			SettingsMenu settings = scripts.GetComponent<SettingsMenu>();
+			foreach (SettingsMenu.ToggleButton toggle in new[] { settings.soundToggleButton, settings.helpScreenToggleButton, settings.altitudeBarToggleButton, settings.distanceBarToggleButton, settings.friendsProgressToggleButton })
+			{
+				toggle.onOffLabel.text = "ON";
+				toggle.buttonSprite.color = toggle.buttonScript.defaultColor = toggle.buttonScript.hover = green;
+				toggle.buttonScript.pressed = greenPressed;
+			}
 		}
 
 		static GarageManager.SelectableCar CarButton(SceneKit kit, GameObject list, int i, GameObject model)

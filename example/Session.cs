@@ -1,6 +1,8 @@
 using System;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
+using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -37,13 +39,19 @@ namespace Example
 			{
 				case "send":
 					// The object's name may hold spaces: the shortest leading words that name an active object.
-					string[] parts = rest.Split(' ');
+					// Else a game class's name, whose public static method is called, as the car's code does.
+					string[] parts = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 					GameObject target = null;
 					int n = 0;
 					while (target == null && ++n < parts.Length) target = GameObject.Find(string.Join(" ", parts, 0, n));
-					if (target == null) return "no active object in \"" + rest + "\"";
-					target.SendMessage(parts[n], parts.Length > n + 1 ? string.Join(" ", parts, n + 1, parts.Length - n - 1) : null);
-					break;
+					Type game = target == null && parts.Length > 1 ? typeof(GameManager).Assembly.GetType(parts[0]) : null;
+					if (target == null && game == null) return "no active object or game class in \"" + rest + "\"";
+					if (game != null) n = 1;
+					string[] values = new string[parts.Length - n - 1];
+					Array.Copy(parts, n + 1, values, 0, values.Length);
+					// A tapped button's press runs inside the frame, before its end-of-frame destroys.
+					EngineHost.Frame(() => Send(target, game, parts[n], values));
+					return output;
 				case "wait":
 					EngineHost.Wait(Number(rest));
 					return string.Empty;
@@ -66,14 +74,70 @@ namespace Example
 				case "pref":
 					output = Pref(rest);
 					break;
+				case "fbuser":
+					// The account that the next Facebook login answers with.
+					string[] user = rest.Split(new[] { ' ' }, 2);
+					LocalUser.Id = user[0];
+					LocalUser.Name = user.Length > 1 ? user[1] : string.Empty;
+					break;
 				case "quit":
 					Application.Quit();
 					return string.Empty;
 				default:
-					return "unknown command " + words[0] + " (send, wait, key, tilt, touch, load, show, pref, quit)";
+					return "unknown command " + words[0] + " (send, wait, key, tilt, touch, load, show, pref, fbuser, quit)";
 			}
 			EngineHost.Frame();
 			return output;
+		}
+
+		/// <summary>A press: the plain form, METHOD with at most one value, is sent to every script on
+		/// the object; SCRIPT.METHOD calls that script alone; several values go to the method's
+		/// parameters. With no object, a game class's public static method is called.</summary>
+		static void Send(GameObject target, Type game, string call, string[] values)
+		{
+			int dot = call.IndexOf('.');
+			string script = dot < 0 ? null : call.Substring(0, dot), method = call.Substring(dot + 1);
+			if (game != null)
+			{
+				if (!Call(Method(game, method, values.Length, BindingFlags.Public | BindingFlags.Static), null, values)) Debug.LogError(game.Name + " has no public static " + method + "!");
+				return;
+			}
+			if (script == null && values.Length < 2)
+			{
+				target.SendMessage(method, values.Length == 1 ? values[0] : null);
+				return;
+			}
+			bool received = false;
+			foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+			{
+				if (script != null && mb.GetType().Name != script) continue;
+				received |= Call(Method(mb.GetType(), method, values.Length, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), mb, values);
+			}
+			if (!received) Debug.LogError("SendMessage " + call + " has no receiver!");
+		}
+
+		static MethodInfo Method(Type type, string name, int count, BindingFlags flags)
+		{
+			foreach (MethodInfo m in type.GetMethods(flags))
+			{
+				if (m.Name == name && m.GetParameters().Length == count) return m;
+			}
+			return null;
+		}
+
+		/// <summary>Calls the method with the typed values converted to its parameters; false when there is none.</summary>
+		static bool Call(MethodInfo m, object target, string[] values)
+		{
+			if (m == null) return false;
+			ParameterInfo[] ps = m.GetParameters();
+			object[] args = new object[ps.Length];
+			for (int i = 0; i < ps.Length; i++)
+			{
+				Type t = ps[i].ParameterType;
+				args[i] = t.IsEnum ? Enum.Parse(t, values[i], true) : Convert.ChangeType(values[i], t, CultureInfo.InvariantCulture);
+			}
+			m.Invoke(target, args);
+			return true;
 		}
 
 		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

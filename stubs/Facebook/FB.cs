@@ -1,6 +1,7 @@
 // Stand-in for the Facebook sign-in SDK's entry point: init, login and logout of the one local
 // user (LocalUser), and the graph calls the game makes: GET "/me", POST "/me/scores" and
-// GET "/app/scores" (every posted score, highest first), all kept in memory.
+// GET "/app/scores" (every posted score, highest first), all kept in memory. A login or graph
+// call takes effect at once; its callback gets the answer in the next frame, as from a server.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -55,9 +56,7 @@ namespace Facebook.Unity
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, Dictionary<string, string> formData = null)
 		{
-			Result result = Graph(Path(query), method, formData);
-			if (callback != null)
-				callback(result);
+			Answer(callback, Graph(Path(query), method, formData));
 		}
 
 		static void LogIn(FacebookDelegate<ILoginResult> callback)
@@ -74,8 +73,13 @@ namespace Facebook.Unity
 				result = Success(new Dictionary<string, object> { { "user_id", LocalUser.Id } });
 				result.AccessToken = AccessToken.CurrentAccessToken;
 			}
+			Answer(callback, result);
+		}
+
+		static void Answer<T>(FacebookDelegate<T> callback, T result) where T : IResult
+		{
 			if (callback != null)
-				callback(result);
+				UnityEngine.EngineHost.After(0f, () => callback(result));
 		}
 
 		static string Path(string query)

@@ -85,7 +85,9 @@ namespace UnityEngine
 			for (int i = 0; i < frames && !quitRequested; i++) Frame();
 		}
 
-		public static void Frame()
+		/// <summary>Runs one frame. Input, such as a tapped button, is handled with the frame's
+		/// updates, so what it destroys goes at the frame's end.</summary>
+		public static void Frame(Action input = null)
 		{
 			Time.Advance();
 			foreach (KeyValuePair<float, Action> t in timed.ToArray())
@@ -106,6 +108,7 @@ namespace UnityEngine
 				}
 			}
 			Physics.Step(Time.deltaTime);
+			if (input != null) Guard(input);
 			CallAll("Update");
 			RunCoroutines();
 			CallAll("LateUpdate");

@@ -31,6 +31,7 @@ public class InRunTests
 			game.Run("load 2");
 			Assert.True(Session.FindAny("fbButtonObj").activeSelf);
 			game.Run("send Scripts FBLoginPressed");
+			game.Run("wait 0.1");
 			Assert.False(Session.FindAny("fbButtonObj").activeSelf);
 			Transform friend = Session.FindAny("slidersParentObj/FriendSlider").transform;
 			UITexture picture = friend.Find("Sprite_bar_progress_friend/friend_thumb_parent/Texture_ProfilePic").GetComponent<UITexture>();
@@ -68,6 +69,7 @@ public class InRunTests
 			PlayerPrefs.SetInt("Highscore", 100);
 			game.Run("send Scripts FBLoginPressed");   // from the main menu's settings
 			game.Run("load 2");
+			game.Run("wait 0.1");
 			Assert.False(Session.FindAny("fbButtonObj").activeSelf);
 			Assert.Single(Session.FindAny("slidersParentObj").transform.Cast<Transform>(), t => t.name == "FriendSlider");
 			Assert.Equal(100f / 150f, Value("flagPosSlider"), 3);
@@ -78,12 +80,14 @@ public class InRunTests
 
 			PlayerPrefs.SetInt("ShowFriendsProgress", 0);
 			game.Run("load 2");
+			game.Run("wait 0.1");
 			Assert.Null(Session.FindAny("slidersParentObj/FriendSlider"));
 			Assert.Equal(1f, Value("flagPosSlider"));
 
 			PlayerPrefs.SetInt("ShowFriendsProgress", 1);
 			Application.internetReachability = NetworkReachability.NotReachable;
 			game.Run("load 2");
+			game.Run("wait 0.1");
 			Assert.True(Session.FindAny("fbButtonObj").activeSelf);
 			Assert.Null(Session.FindAny("slidersParentObj/FriendSlider"));
 		}

@@ -31,49 +31,24 @@ public class LeaderboardTests
 
 	static string Text(Transform t, string child) { return t.Find(child).GetComponent<UILabel>().text; }
 
-	static HighscoresManager Highscores() { return Session.FindAny("Scripts").GetComponent<HighscoresManager>(); }
-
 	/// <summary>Three rivals on both boards, the player (best 40 in the taxi) logged in from the settings, the highscores tab opened.</summary>
 	static void OpenScoresWithRivals(Session game)
 	{
 		FacebookScore("2002", "Maximilian Alexander Fitzgerald", 90);
 		FacebookScore("3003", "bo", 10);
 		FacebookScore("4004", "cy", 5);
-		Highscores().SubmitHighscore("2002", "d'Artagnan", 90, "05");
-		Highscores().SubmitHighscore("3003", "bo", 10, "01");
-		Highscores().SubmitHighscore("4004", "cy", 5, "09");
+		game.Run("send Scripts HighscoresManager.SubmitHighscore 2002 d'Artagnan 90 05");
+		game.Run("send Scripts HighscoresManager.SubmitHighscore 3003 bo 10 01");
+		game.Run("send Scripts HighscoresManager.SubmitHighscore 4004 cy 5 09");
 		game.Run("send Scripts SettingsOpened");
 		game.Run("send Scripts FBLoginPressed");
-		Highscores().SubmitHighscore(LocalUser.Id, FacebookStuff.usersName, 40, "10");
+		game.Run("wait 0.1");
+		game.Run("send Scripts HighscoresManager.SubmitHighscore 1001 PLAYER 40 10");
 		PlayerPrefs.SetInt("Highscore", 40);
 		PlayerPrefs.SetString("HighscoreCar", "TAXI");
 		game.Run("send Scripts StatsTabPressed");
 		game.Run("send Scripts HighscoresTabPressed");
 		game.Run("wait 0.1");
-	}
-
-	[Fact]
-	public void SettingsLoginAndLogoutSwitchTheButtons()
-	{
-		if (Fresh.Run(this)) return;
-		using (Session game = new Session())
-		{
-			game.Run("send Scripts SettingsOpened");
-			Assert.True(Session.FindAny("fbLoginButton").activeSelf);
-			Assert.False(Session.FindAny("fbLogoutButton").activeSelf);
-			game.Run("send Scripts FBLoginPressed");
-			Assert.True(FB.IsLoggedIn);
-			Assert.Equal("PLAYER", FacebookStuff.usersName);
-			Assert.False(Session.FindAny("fbLoginButton").activeSelf);
-			Assert.True(Session.FindAny("fbLogoutButton").activeSelf);
-			game.Run("send Scripts FBLogoutPressed");
-			Assert.Equal(1f, Session.FindAny("fbLogoutPopupPanel").GetComponent<UIPanel>().alpha);
-			game.Run("send Scripts ConfirmFBLogoutPressed");
-			Assert.False(FB.IsLoggedIn);
-			Assert.Equal(0f, Session.FindAny("fbLogoutPopupPanel").GetComponent<UIPanel>().alpha);
-			Assert.True(Session.FindAny("fbLoginButton").activeSelf);
-			Assert.False(Session.FindAny("fbLogoutButton").activeSelf);
-		}
 	}
 
 	[Fact]
@@ -106,6 +81,15 @@ public class LeaderboardTests
 
 			game.Run("send Scripts ScoresBackPressed");
 			Assert.False(Session.FindAny("scoresmenuPanelObj").activeSelf);
+			game.Run("wait 0.5");
+			game.Run("send Scripts ShowScoresPressed");
+			game.Run("wait 0.1");
+			// opened again, each table is refilled from the top
+			foreach (string grid in new[] { "globalScoresGrid", "friendScoresGrid" })
+			{
+				Assert.Single(Rows(grid));
+				Assert.Equal(0f, Session.FindAny(grid + "/ScoreRow").transform.localPosition.y);
+			}
 		}
 	}
 
@@ -167,8 +151,9 @@ public class LeaderboardTests
 		{
 			game.Run("send Scripts SettingsOpened");
 			game.Run("send Scripts FBLoginPressed");
+			game.Run("wait 0.1");
 			game.Run("send Scripts StatsTabPressed");
-			Highscores().SubmitHighscore(LocalUser.Id, FacebookStuff.usersName, 30, "00");
+			game.Run("send Scripts HighscoresManager.SubmitHighscore 1001 PLAYER 30 00");
 			game.Run("send Scripts HighscoresTabPressed");
 			game.Run("wait 0.1");
 			Assert.Equal(new[] { "1 PLAYER 30m standard_small" }, Rows("globalScoresGrid"));
@@ -182,7 +167,7 @@ public class LeaderboardTests
 		if (Fresh.Run(this)) return;
 		using (Session game = new Session())
 		{
-			Highscores().SubmitHighscore("2002", "bo", 10, "01");
+			game.Run("send Scripts HighscoresManager.SubmitHighscore 2002 bo 10 01");
 			PlayerPrefs.SetInt("Highscore", 40);
 			Session.FindAny("Scripts").GetComponent<GlobalHighscores>().url = "http://127.0.0.1:1/";
 			TextWriter console = Console.Out;
@@ -218,6 +203,7 @@ public class LeaderboardTests
 			game.Run("load 2");
 			Assert.True(Session.FindAny("fbButtonObj").activeSelf);
 			game.Run("send Scripts FBLoginPressed");
+			game.Run("wait 0.1");
 			Assert.False(Session.FindAny("fbButtonObj").activeSelf);
 			List<float> sliders = new List<float>();
 			foreach (Transform t in Session.FindAny("slidersParentObj").transform)

@@ -425,6 +425,7 @@ public class MainMenuTests
 			Assert.True(Active("fbLoginButton"));
 			Assert.False(Active("fbLogoutButton"));
 			game.Run("send Scripts FBLoginPressed");
+			game.Run("wait 0.1");
 			Assert.False(Active("fbLoginButton"));
 			Assert.True(Active("fbLogoutButton"));
 			Assert.Equal("PLAYER", FacebookStuff.usersName);

@@ -48,7 +48,7 @@ public class RunTests
 			game.Run("send Scripts BoostsPressed");
 			Assert.True(Active("BuyOptions_BOOST"));
 			Assert.False(Active("powerupsHomeObj"));
-			Get<PowerupsScreen>("Scripts").PurchaseButtonPressed(100, 5);  // a buy option's button
+			game.Run("send Scripts PurchaseButtonPressed 100 5");  // a buy option's button
 			Assert.Equal("ARE YOU SURE YOU WANT TO BUY\n5 BOOSTS?", Text("purchaseConfirmLabel"));
 			game.Run("send Scripts PurchaseYesPressed");
 			Assert.Equal(50, PlayerPrefs.GetInt("Coins"));
@@ -86,7 +86,7 @@ public class RunTests
 			PlayerPrefs.SetInt("Coins", 399);
 			game.Run("load 2");
 			game.Run("send Scripts ShieldsPressed");
-			Get<PowerupsScreen>("Scripts").PurchaseButtonPressed(400, 1);
+			game.Run("send Scripts PurchaseButtonPressed 400 1");
 			Assert.True(Active("notEnoughCoinsPanelObj"));
 			Assert.Equal("NOT ENOUGH COINS TO BUY\n1 SHIELD", Text("notEnoughCoinsLabel"));
 			game.Run("send Scripts NotEnoughCoinsBuyPressed");
@@ -183,7 +183,7 @@ public class RunTests
 		using (Session game = new Session())
 		{
 			game.Run("load 2");
-			Get<LevelManager>("Scripts").SetTiltSpeedChange(tilt);  // as the car does
+			game.Run("send Scripts SetTiltSpeedChange " + tilt);  // as the car does
 			PlayRun(game, seconds);
 			Assert.InRange(LevelManager.distTravelled, 500f, 530f);
 			Assert.Equal(unlocked, Achievements.nonVals[Achievements.NonValAchievements.fiveHundredIn60].IsUnlocked());
@@ -197,6 +197,7 @@ public class RunTests
 		using (Session game = new Session())
 		{
 			game.Run("send Scripts FBLoginPressed");  // the main menu's settings
+			game.Run("wait 0.1");
 			Assert.Equal("PLAYER", FacebookStuff.usersName);
 			PlayerPrefs.SetInt("Highscore", 10);
 			PlayerPrefs.SetInt("SelectedCar", 1);
@@ -210,6 +211,7 @@ public class RunTests
 			Assert.True(Active("confettiObj"));
 
 			game.Run("send Scripts ShowScoresPressed");
+			game.Run("wait 0.1");
 			Assert.True(Active("scoresmenuPanelObj"));
 			Transform grid = Session.FindAny("globalScoresGrid").transform;
 			Assert.Equal(1, grid.childCount);
@@ -317,7 +319,7 @@ public class RunTests
 			game.Run("send Scripts RestartPressed");
 			Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
 			Assert.True(BonusLevel.playingBonusLevel);
-			game.Run("send Scripts HomePressed");
+			game.Run("send Scripts GameOver.HomePressed");
 			Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 			Assert.False(BonusLevel.doBonusLevel);
 		}
@@ -339,10 +341,10 @@ public class RunTests
 			PlayerPrefs.SetInt("ShowHelp", 0);
 			game.Run("send Scripts PlayPressed");
 			// what the car reports during the run
-			StatsManager.SetDistTravelledStats(300, 120);
-			StatsManager.SetAverageSpeed(30f);
-			StatsManager.CoinCollected();
-			StatsManager.KilledByWater();
+			game.Run("send StatsManager SetDistTravelledStats 300 120");
+			game.Run("send StatsManager SetAverageSpeed 30");
+			game.Run("send StatsManager CoinCollected");
+			game.Run("send StatsManager KilledByWater");
 			game.Run("send Scripts GameOver");
 			Assert.Equal(5, PlayerPrefs.GetInt("NumberOfPlays"));
 			Assert.Equal(520, PlayerPrefs.GetInt("TotalDist"));
@@ -366,7 +368,7 @@ public class RunTests
 			PlayerPrefs.SetInt("CloudsBounced", 99);
 			PlayerPrefs.SetInt("PrizeWheelDist", 149);
 			game.Run("load 2");
-			StatsManager.BouncedOnCloud();
+			game.Run("send StatsManager BouncedOnCloud");
 			PlayRun(game, 0.5f);
 			Assert.Equal(1, PlayerPrefs.GetInt("100CloudBounces"));
 			Assert.Equal(2, PlayerPrefs.GetInt("NumberOfShields"));
