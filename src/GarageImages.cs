@@ -91,6 +91,7 @@ public class GarageImages : MonoBehaviour
 
     public void takeGarageScreenshotsBack()
     {
+        fromHome = false;
         StartCoroutine("garageScreenshots");
     }
 

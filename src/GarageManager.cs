@@ -34,8 +34,8 @@ public class GarageManager : MonoBehaviour {
 		public bool purchased;//whether or not the car has been bought
 
 		/// <summary>
-		/// Only toggles objects; select and tick set the same state, and neither turns priceObj's
-		/// siblings back off when moving from price to select.
+		/// Only toggles objects: the price, the select button of an owned car, or the tick of the
+		/// selected one.
 		/// </summary>
 		public void SetButtonState (ButtonState state) {
 			switch (state) {
@@ -64,12 +64,14 @@ public class GarageManager : MonoBehaviour {
 			case ButtonState.select:
 				priceObj.SetActive (false);
 				buyButton.width = 180;
-				tickObj.SetActive (true);
+				selectObj.SetActive (true);
+				tickObj.SetActive (false);
 				upgradeButton.SetActive(true);
 				break;
 			case ButtonState.tick:
 				priceObj.SetActive (false);
 				buyButton.width = 180;
+				selectObj.SetActive (false);
 				tickObj.SetActive (true);
 				upgradeButton.SetActive(true);
 				break;

@@ -97,6 +97,10 @@ public class HighscoreProgressBar : MonoBehaviour {
 
 	public void RefreshProgressBar () {
 		GetUserPPScore();
+		// The friends' sliders were scaled against the top friend's score when it is above the best.
+		if(gotFriendsScores && friendScores[0] > highestScore){
+			highestScore = friendScores[0];
+		}
 		ribbonSpawnerScript.RefreshHighscore();
 
 		// Checked again after a refresh so UpdateSliders scales by the current distance once the

@@ -143,8 +143,8 @@ public class TabbedMenu : MonoBehaviour
 
     void CheckAchievementsViewed()
     {
-        // Index 1 is the stats tab, so leaving it is what marks new achievements as viewed.
-        if (currentTabIndex == 1)
+        // Index 2 is the achievements tab, so leaving it is what marks new achievements as viewed.
+        if (currentTabIndex == 2)
         {
             if (!GameOverFooter.viewedNewAchievements)
             {

@@ -59,7 +59,7 @@ public class MainMenuTests
 		PlayerPrefs.SetInt("100CloudBounces", 1);
 		using (Session game = Garage(100))
 		{
-			Assert.True(Active("Car_5/Tick"));
+			Assert.True(Active("Car_5/Select"));
 			Assert.False(Active("Car_5/Price"));
 			Assert.Equal(Color.white, Get<UITexture>("Car_5/Texture_Car").color);
 			Assert.Equal(Color.black, Get<UITexture>("Car_1/Texture_Car").color);
@@ -108,7 +108,7 @@ public class MainMenuTests
 			Soomla.Store.SoomlaStore.CompletePurchaseForTest("hot_rod_car_ID");
 			game.Run("wait 0.1");
 			Pref(game, onGarage ? "SelectedCar = 9" : "SelectedCar = 0");
-			Assert.True(Active("Car_9/Tick"));
+			Assert.True(Active(onGarage ? "Car_9/Tick" : "Car_9/Select"));
 			game.Run("send Scripts openGarage");
 			game.Run("send Car_9 Pressed");
 			Pref(game, "SelectedCar = 9");
@@ -514,7 +514,7 @@ public class MainMenuTests
 
 	// job 18: tabbed menus, social tab, panel-alpha buttons
 	[Fact]
-	public void TabbedMenuFrontsThePressedTabAndLeavingStatsMarksAchievementsViewed()
+	public void TabbedMenuFrontsThePressedTabAndLeavingAchievementsMarksThemViewed()
 	{
 		if (Fresh.Run(this)) return;
 		GameOverFooter.viewedNewAchievements = false;
@@ -535,12 +535,15 @@ public class MainMenuTests
 			Assert.Equal(green, RowLabel(0).color);
 
 			game.Run("send Scripts AchievementsTabPressed");
+			Assert.False(GameOverFooter.viewedNewAchievements);
+			Assert.Equal(green, RowLabel(0).color);
+			Assert.Equal(new[] { 15, 14, 13 }, Depths("Tab_Achievements", "Tab_Stats", "Tab_Highscores"));
+			game.Run("send Scripts StatsTabPressed");
 			Assert.True(GameOverFooter.viewedNewAchievements);
 			Assert.Equal(orange, Get<UISprite>("statsButton").color);
 			Assert.Equal(orange, Get<UILabel>("achievementsTabLabel").color);
 			Assert.Equal(Color.white, RowLabel(0).color);
-			Assert.Equal(new[] { 15, 14, 13 }, Depths("Tab_Achievements", "Tab_Stats", "Tab_Highscores"));
-			Assert.Equal(new[] { "GA screen: Statistics_Home", "GA screen: Achievements_Home" }, Hits());
+			Assert.Equal(new[] { "GA screen: Statistics_Home", "GA screen: Achievements_Home", "GA screen: Statistics_Home" }, Hits());
 
 			game.Run("send Scripts ResetAll");
 			Assert.Equal(new[] { 15, 14, 13 }, Depths("Tab_Highscores", "Tab_Stats", "Tab_Achievements"));

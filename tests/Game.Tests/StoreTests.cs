@@ -125,7 +125,7 @@ public class StoreTests
 			game.Run("wait 0.1");
 			Assert.Equal(1, PlayerPrefs.GetInt("Car_Hot_Rod_Purchased"));
 			Assert.True(garage.selectableCars[Scenes.hotRod].purchased);
-			Assert.True(garage.selectableCars[Scenes.hotRod].tickObj.activeSelf);
+			Assert.True(garage.selectableCars[Scenes.hotRod].selectObj.activeSelf);
 			Assert.Equal(Color.white, garage.selectableCars[Scenes.hotRod].carSprite.color);
 			Assert.True(Active("Hot_Rod_Item/Sprite_Tick"));
 			Assert.Equal(Color.white, Session.FindAny("Hot_Rod_Item/sprite_car").GetComponent<UISprite>().color);
