@@ -26,7 +26,7 @@ public class MainMenuTests
 		return game;
 	}
 
-	// job 6: garage
+	// Garage
 	[Fact]
 	public void GarageSpendsCoinsOnAConfirmedCarAndKeepsItSelected()
 	{
@@ -115,7 +115,7 @@ public class MainMenuTests
 		}
 	}
 
-	// jobs 6 and 7: a car's upgrades button, then the upgrades screen
+	// A car's upgrades button, then the upgrades screen
 	[Fact]
 	public void UpgradesButtonOpensTheCarsUpgradesWhereATierIsBoughtAndBackLeaves()
 	{
@@ -272,7 +272,7 @@ public class MainMenuTests
 		}
 	}
 
-	// job 8: car spin
+	// Car spin
 	[Fact]
 	public void CarSpinTurnsWithADragEasesAfterReleaseAndResetsWhenIdle()
 	{
@@ -316,7 +316,7 @@ public class MainMenuTests
 		}
 	}
 
-	// job 9: garage previews
+	// Garage previews
 	[Fact]
 	public void GaragePreviewsRenderEveryCarPutTheSceneBackAndOpenTheGarageFromHome()
 	{
@@ -345,7 +345,7 @@ public class MainMenuTests
 		}
 	}
 
-	// job 11: settings
+	// Settings
 	[Fact]
 	public void SettingsSoundToggleMutesAndStaysOffOnTheNextStart()
 	{
@@ -454,7 +454,7 @@ public class MainMenuTests
 		}
 	}
 
-	// job 2: statistics window
+	// Statistics window
 	[Fact]
 	public void StatisticsWindowListsTheSavedStatsInStep()
 	{
@@ -481,7 +481,7 @@ public class MainMenuTests
 		}
 	}
 
-	// job 1: achievements window
+	// Achievements window
 	[Fact]
 	public void AchievementsTableShowsUnlockedRowsWithStarsBarsAndNewOnesInGreen()
 	{
@@ -512,7 +512,7 @@ public class MainMenuTests
 		}
 	}
 
-	// job 18: tabbed menus, social tab, panel-alpha buttons
+	// Tabbed menus, social tab, panel-alpha buttons
 	[Fact]
 	public void TabbedMenuFrontsThePressedTabAndLeavingAchievementsMarksThemViewed()
 	{

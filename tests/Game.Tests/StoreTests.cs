@@ -10,7 +10,7 @@ public class StoreTests
 {
 	static bool Active(string path) { return Session.FindAny(path).activeSelf; }
 
-	// job 13: the market's prices fill the shop in both scenes, and the owned items show as owned
+	// The market's prices fill the shop in both scenes, and the owned items show as owned
 	[Fact]
 	public void ShopShowsMarketPricesAndOwnedItemsInBothScenes()
 	{
@@ -169,7 +169,7 @@ public class StoreTests
 		}
 	}
 
-	// job 14: a ready ad stops time while it plays; the callback restarts it and tells GameOver
+	// A ready ad stops time while it plays; the callback restarts it and tells GameOver
 	[Fact]
 	public void ReadyAdStopsTimeThenTellsGameOverAndEveryFifthShowsRemoveAdsPopup()
 	{
