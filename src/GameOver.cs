@@ -355,9 +355,8 @@ public class GameOver : MonoBehaviour
 		GetComponent<Pause>().ResetTimeScale();
 
 		BonusLevel.doBonusLevel = false;
-		// Scene 1 is the home scene and scene 2 the game scene; the bonus flag is cleared so home
-		// starts no bonus run.
-		SceneManager.LoadScene(1);
+		// The bonus flag is cleared so home starts no bonus run.
+		SceneManager.LoadScene((int)Levels.MainMenu);
 	}
 
 	public void RestartPressed()
@@ -367,7 +366,7 @@ public class GameOver : MonoBehaviour
 
 		GoogleAnalyticsManager.LogButtonPress("Restart_Game_Over");
 		GetComponent<Pause>().ResetTimeScale();
-		SceneManager.LoadScene(2);
+		SceneManager.LoadScene((int)Levels.Game);
 	}
 
 	public void NoAdsPressed()

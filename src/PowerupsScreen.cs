@@ -437,7 +437,7 @@ public class PowerupsScreen : MonoBehaviour
 	{
 		GoogleAnalyticsManager.LogButtonPress("Go_Home_Powerups");
 		
-		SceneManager.LoadScene(1);
+		SceneManager.LoadScene((int)Levels.MainMenu);
 	}
 	
 	public void BuyBundlePressed()

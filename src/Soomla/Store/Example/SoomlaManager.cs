@@ -135,7 +135,7 @@ namespace Soomla.Store.Example
 		
 		void OnLevelWasLoaded(int level)
 		{
-			if(level > 0)
+			if(level > (int)Levels.Loading)
 			{
 				Transform shopScrollView = null;
 				if(level == (int)Levels.MainMenu)
