@@ -7,7 +7,7 @@ public class AndroidQuit : MonoBehaviour
     private void Start()
     {
         // if in-level, check if game is paused
-        if (SceneManager.GetActiveScene().buildIndex > 1)
+        if (SceneManager.GetActiveScene().buildIndex > (int)Levels.MainMenu)
         {
             onMainLevel = true;
 

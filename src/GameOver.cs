@@ -354,8 +354,8 @@ public class GameOver : MonoBehaviour
 		// left.
 		GetComponent<Pause>().ResetTimeScale();
 
-		BonusLevel.doBonusLevel = false;
 		// The bonus flag is cleared so home starts no bonus run.
+		BonusLevel.doBonusLevel = false;
 		SceneManager.LoadScene((int)Levels.MainMenu);
 	}
 

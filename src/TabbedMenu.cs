@@ -40,9 +40,9 @@ public class TabbedMenu : MonoBehaviour
 
         if(gameObject.name != "Scripts")
         { onMainScriptsObj = false; }
-        // Scenes with build index 0 or 1 count as the intro, used to tag screen views _Home versus
+        // The loading and home scenes count as the intro, used to tag screen views _Home versus
         // _GameOver.
-        if (SceneManager.GetActiveScene().buildIndex > 1)
+        if (SceneManager.GetActiveScene().buildIndex > (int)Levels.MainMenu)
         { onIntroScene = false; }
 
         RefreshStatsButton();

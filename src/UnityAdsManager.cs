@@ -58,9 +58,9 @@ public class UnityAdsManager : MonoBehaviour
             {
                 Debug.Log("Timed out waiting for ad to be ready, reward ad = " + rewardVideo);
 
-                // The timeout callback is only sent in build index 2, where the Scripts components
+                // The timeout callback is only sent in the game scene, where the Scripts components
                 // are expected.
-                if (SceneManager.GetActiveScene().buildIndex == 2)
+                if (SceneManager.GetActiveScene().buildIndex == (int)Levels.Game)
                 { 
                     if (rewardVideo)
                     { GameObject.Find("Scripts").GetComponent<PrizeWheel>().AdFinished(false); }
