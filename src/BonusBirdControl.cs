@@ -52,9 +52,9 @@ public class BonusBirdControl : MonoBehaviour {
 
 		soundManager = GameObject.Find("Sounds").GetComponent<SoundManager>();
 
-		Transform Air = transform.Find("CarJump_bird_001_FBX");
-		birdRenderer = Air.GetComponent<Renderer>();
-		anim = Air.GetComponent<Animation>();
+		Transform birdModel = transform.Find("CarJump_bird_001_FBX");
+		birdRenderer = birdModel.GetComponent<Renderer>();
+		anim = birdModel.GetComponent<Animation>();
 
 		anim["Flap"].speed = 5;
 

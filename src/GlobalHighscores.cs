@@ -68,9 +68,7 @@ public class GlobalHighscores : MonoBehaviour
 
 		char[] separators = new char[] { '\'', '`', '$', '_', '*', '[', ']', '=', '<', '>', '"', '(', ')', ',', '.', ';', ':', '|', '\r', '\n', '\t', '\\', '/', '~', '±', '§', '!', '@', '€', '£', '%', '^', '&', '-', '+', '{', '}' };
 
-		string[] temp;
-		temp = userName.Split(separators);
-		string editedName = string.Join(string.Empty, temp);
+		string editedName = string.Join(string.Empty, userName.Split(separators));
 		string hash = Md5.Md5Sum(fbID + editedName + score + carID + privateKey);
 		
 		form.AddField( "name", editedName );

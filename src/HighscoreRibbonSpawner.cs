@@ -53,7 +53,7 @@ public class HighscoreRibbonSpawner : MonoBehaviour {
 			yield return null;
 		}
 		ribbonAlive = true;
-		GameObject spawnedRibbonObj = (GameObject)Instantiate(ribbonPrefab, new Vector3(xSpawnPos, 0, 0), Quaternion.identity);
+		GameObject spawnedRibbonObj = Instantiate(ribbonPrefab, new Vector3(xSpawnPos, 0, 0), Quaternion.identity);
 		Transform spawnedRibbonTrans = spawnedRibbonObj.transform;
 		Animation anim = spawnedRibbonTrans.Find("Anim").GetComponent<Animation>();
 		bool playedAnim = false;

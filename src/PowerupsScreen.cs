@@ -27,7 +27,7 @@ public class PowerupsScreen : MonoBehaviour
 
 	/// <summary>
 	/// Order matters: index 0 is shield, 1 boost, 2 magnet, as assumed by the analytics switches,
-	/// PlayCarScript flags and GetCurrentPowerupName. Index 3 is reserved for the bundle.
+	/// CarScript flags and GetCurrentPowerupName. Index 3 is reserved for the bundle.
 	/// </summary>
 	public PowerupStuff[] powerups;
 
