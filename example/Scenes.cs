@@ -24,9 +24,9 @@ namespace Example
 		public static void Register(string serverUrl)
 		{
 			highscoresUrl = serverUrl;
-			EngineHost.RegisterScene(0, BuildLoading);
-			EngineHost.RegisterScene(1, BuildMainMenu);
-			EngineHost.RegisterScene(2, BuildGame);
+			EngineHost.RegisterScene((int)Levels.Loading, BuildLoading);
+			EngineHost.RegisterScene((int)Levels.MainMenu, BuildMainMenu);
+			EngineHost.RegisterScene((int)Levels.Game, BuildGame);
 		}
 
 		static void BuildLoading()
@@ -79,21 +79,21 @@ namespace Example
 			kit.Share("cameraHome", home.gameObject);
 			images.carAniParent = garageAnim;
 
-			garage.selectableCars = new GarageManager.SelectableCar[16];
-			images.cars = new GameObject[16];
-			images.cams = new Camera[16];
-			images.carDoorsLeft = new GameObject[16];
-			images.carDoorsRight = new GameObject[16];
-			images.camStartPos = new Vector3[16];
-			images.carStartPos = new Vector3[16];
-			upgrades.bullbars = new GameObject[16];
-			upgrades.skull = new GameObject[16];
-			upgrades.spoiler1 = new GameObject[16];
-			upgrades.spoiler2 = new GameObject[16];
-			upgrades.gasCan1 = new GameObject[16];
-			upgrades.gasCan2 = new GameObject[16];
+			garage.selectableCars = new GarageManager.SelectableCar[CarScript.numCars];
+			images.cars = new GameObject[CarScript.numCars];
+			images.cams = new Camera[CarScript.numCars];
+			images.carDoorsLeft = new GameObject[CarScript.numCars];
+			images.carDoorsRight = new GameObject[CarScript.numCars];
+			images.camStartPos = new Vector3[CarScript.numCars];
+			images.carStartPos = new Vector3[CarScript.numCars];
+			upgrades.bullbars = new GameObject[CarScript.numCars];
+			upgrades.skull = new GameObject[CarScript.numCars];
+			upgrades.spoiler1 = new GameObject[CarScript.numCars];
+			upgrades.spoiler2 = new GameObject[CarScript.numCars];
+			upgrades.gasCan1 = new GameObject[CarScript.numCars];
+			upgrades.gasCan2 = new GameObject[CarScript.numCars];
 			GameObject carList = kit.Obj("CarList", kit.Shared("garagePanelObj", panel));
-			for (int i = 0; i < 16; i++)
+			for (int i = 0; i < CarScript.numCars; i++)
 			{
 				GameObject model = kit.Obj("CarModel_" + i, carRotateParent, i == 0);
 				images.cars[i] = model;
@@ -331,7 +331,7 @@ namespace Example
 			car.transform.position = new Vector3(-1.5f, 1f, 0);
 			kit.Share("carObj", car);
 			kit.Share("carPlaneObject", car);
-			GameObject bird = Bird(kit);
+			GameObject bird = BonusBird(kit);
 
 			Camera cam = kit.Obj<Camera>("Main Camera");
 			cam.tag = "MainCamera";
@@ -373,7 +373,7 @@ namespace Example
 			tokenSpawner.minTimeBetweenSpawns = 20f;
 			tokenSpawner.maxTimeBetweenSpawns = 40f;
 			MovingObjectSpawner seagulls = Spawner(kit, "SeagullSpawner", Seagull(kit), true);
-			MovingObjectSpawner enemies = Spawner(kit, "EnemySpawner", Enemy(kit), true);
+			MovingObjectSpawner enemies = Spawner(kit, "EnemySpawner", Balloon(kit), true);
 			MovingObjectSpawner land = Spawner(kit, "LandSpawner", Moving(kit, "Land", 0, 0), false);
 			land.minYPos = land.maxYPos = -1f;
 			StartLand startLand = kit.Obj<StartLand>("StartLand");
@@ -537,7 +537,7 @@ namespace Example
 			return slide.transform;
 		}
 
-		static GameObject Bird(SceneKit kit)
+		static GameObject BonusBird(SceneKit kit)
 		{
 			GameObject bird = kit.Obj("Bird_Bonus", null, false);
 			bird.transform.position = new Vector3(-2f, 5f, 0f);
@@ -589,17 +589,17 @@ namespace Example
 		static GameObject Seagull(SceneKit kit)
 		{
 			GameObject gull = Moving(kit, "Seagull", 1f, 3f);
-			kit.Add<global::Bird>(gull);
+			kit.Add<Bird>(gull);
 			kit.Obj<Animation>("Seagull_Model", gull).AddClip(new AnimationClip(), "Base Stack");
 			return gull;
 		}
 
 		/// <summary>An enemy balloon with a random colour and matching death particles.</summary>
-		static GameObject Enemy(SceneKit kit)
+		static GameObject Balloon(SceneKit kit)
 		{
 			GameObject enemy = Moving(kit, "Balloon", 0.5f, 1f);
 			RandomEnemyColour colour = kit.Add<RandomEnemyColour>(enemy);
-			colour.enemyScript = kit.Add<global::Enemy>(enemy);
+			colour.enemyScript = kit.Add<Enemy>(enemy);
 			colour.enemyRenderer = kit.Add<Renderer>(enemy);
 			colour.colourTextures = new Texture[3];
 			colour.colourDeathParticlesPrefabs = new GameObject[3];

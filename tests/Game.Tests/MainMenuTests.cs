@@ -329,7 +329,7 @@ public class MainMenuTests
 			Assert.False(Active("Panel_Garage"));
 			game.Run("send Scripts takeGarageScreenshots");
 			Assert.True(Active("Panel_Garage"));
-			for (int i = 0; i < 16; i++)
+			for (int i = 0; i < CarScript.numCars; i++)
 			{
 				Assert.Equal(2, Get<Camera>("GarageCam_" + i).renderCount);
 				Assert.Equal(5f * (i + 1), Session.FindAny("GarageCam_" + i).transform.position.x);

@@ -281,7 +281,7 @@ public class RunTests
 				PlayRun(game, 0.2f);
 				Assert.True(Active("gameOverPanel"));
 				game.Run("send Scripts RestartPressed");
-				Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+				Assert.Equal((int)Levels.Game, SceneManager.GetActiveScene().buildIndex);
 				Assert.False(Active("gameOverPanel"));
 			}
 			PlayRun(game, 0.2f);
@@ -317,10 +317,10 @@ public class RunTests
 			Assert.False(Active("statsMenuPanelObj"));
 
 			game.Run("send Scripts RestartPressed");
-			Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+			Assert.Equal((int)Levels.Game, SceneManager.GetActiveScene().buildIndex);
 			Assert.True(BonusLevel.playingBonusLevel);
 			game.Run("send Scripts GameOver.HomePressed");
-			Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+			Assert.Equal((int)Levels.MainMenu, SceneManager.GetActiveScene().buildIndex);
 			Assert.False(BonusLevel.doBonusLevel);
 		}
 	}

@@ -11,7 +11,7 @@ public class StartTests
 		if (Fresh.Run(this)) return;
 		using (Session game = new Session())
 		{
-			Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+			Assert.Equal((int)Levels.MainMenu, SceneManager.GetActiveScene().buildIndex);
 			Assert.True(MyUnityIAPManager.IsInitialized());
 			Assert.NotNull(GameObject.Find("GAv3"));
 			Assert.Equal("$0.79", Session.FindAny("Coins_100_Item/Label_Price").GetComponent<UILabel>().text);
