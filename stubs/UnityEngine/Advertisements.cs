@@ -1,6 +1,6 @@
-// Stand-in for the Unity Ads service: always initialised; a zone is ready unless a test says
-// otherwise; an ad "plays" for a second of real time, then reports Finished unless a test sets
-// another result.
+// Stand-in for the Unity Ads service: initialised and a zone ready unless a test says otherwise;
+// an ad "plays" for a second of real time, then reports Finished unless a test sets another
+// result.
 using System;
 
 namespace UnityEngine.Advertisements

@@ -248,7 +248,7 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) RefreshTree(child.gameObject);
 		}
 
-		internal static MethodInfo FindMethod(Type type, string name, int maxArgs)
+		internal static MethodInfo FindMethod(Type type, string name)
 		{
 			string key = type.FullName + "." + name;
 			if (methods.TryGetValue(key, out MethodInfo cached)) return cached;
@@ -266,7 +266,7 @@ namespace UnityEngine
 
 		static object Invoke(Component c, string name, object arg)
 		{
-			MethodInfo m = FindMethod(c.GetType(), name, 1);
+			MethodInfo m = FindMethod(c.GetType(), name);
 			if (m == null) return null;
 			object result = null;
 			Guard(() => result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }));
@@ -276,7 +276,7 @@ namespace UnityEngine
 		/// <summary>Calls a named method with one argument or none; false when there is no such method.</summary>
 		internal static bool Call(Component c, string name, object arg, bool convert)
 		{
-			MethodInfo m = FindMethod(c.GetType(), name, 1);
+			MethodInfo m = FindMethod(c.GetType(), name);
 			if (m == null) return false;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = null;

@@ -250,7 +250,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The engine's random numbers; Seed makes a run repeatable.</summary>
+	/// <summary>The engine's random numbers; InitState makes a run repeatable.</summary>
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
@@ -259,7 +259,7 @@ namespace UnityEngine
 
 		public static float value { get { return (float)rng.NextDouble(); } }
 
-		/// <summary>Both ends included.</summary>
+		/// <summary>The maximum is not reached.</summary>
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 
 		/// <summary>The maximum is excluded; an empty range gives min.</summary>

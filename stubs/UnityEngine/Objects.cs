@@ -267,7 +267,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			IEnumerator routine = (IEnumerator)EngineHost.FindMethod(GetType(), methodName, 0).Invoke(this, null);
+			IEnumerator routine = (IEnumerator)EngineHost.FindMethod(GetType(), methodName).Invoke(this, null);
 			return EngineHost.StartCoroutine(this, routine, methodName);
 		}
 

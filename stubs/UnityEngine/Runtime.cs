@@ -119,7 +119,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		/// <summary>A setting: the host or a test turns the connection off.</summary>
+		/// <summary>A setting: a test turns the connection off.</summary>
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static int loadedLevel { get { return EngineHost.activeScene; } }
